@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RecieptAmazon  {
+
+	public string Store;
+	public string Payload;
+
+}

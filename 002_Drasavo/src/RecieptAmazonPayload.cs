@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RecieptAmazonPayload  {
+
+	public string receiptId;
+
+	public string userId;
+
+	public bool isSandbox;
+}

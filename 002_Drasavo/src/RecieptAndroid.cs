@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RecieptAndroid  {
+	public string Store;
+	public string Payload;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RecieptAndroidPayload  {
+
+    public string json;
+
+    public string signature;
+}

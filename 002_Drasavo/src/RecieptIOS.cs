@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RecieptIOS  {
+	public string Store;
+	public string Payload;
+}

@@ -9,11 +9,12 @@ using Drasavo.MrGun.UI;
 public class AndroidCustomAPI : MonoBehaviour
 {
 	/// <summary>
-	/// Never assigned here; Module.isAdShow dereferences it, so it stays null unless set elsewhere.
+	/// Set in Awake; Module.isAdShow passes the native reward through it.
 	/// </summary>
 	public static AndroidCustomAPI instance;
 	void Awake()
 	{
+		instance = this;
 		// Renames to the type name so native messages find this object, even when it is created
 		// under another name.
 		gameObject.name = this.GetType().ToString();

@@ -5,8 +5,8 @@ public class CoroutineRunner : MonoBehaviour
          private static CoroutineRunner Instance = null;
      
          /// <summary>
-         /// Created lazily. Only one instance is created through this accessor, which survives
-         /// scene loads after Start.
+         /// Created lazily. Only one instance is created through this accessor, and it survives
+         /// scene loads from its creation, so a coroutine started the frame a scene switches lives on.
          /// </summary>
          public static CoroutineRunner sharedInstance()
          {
@@ -14,6 +14,7 @@ public class CoroutineRunner : MonoBehaviour
              {
                  var gameObject = new GameObject("CoroutineRunner");
                  Instance = gameObject.AddComponent<CoroutineRunner>();
+                 DontDestroyOnLoad(gameObject);
              }
                  
              return Instance;

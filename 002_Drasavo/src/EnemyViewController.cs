@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Spine.Unity.Examples;
 using Spine.Unity.Modules;
 using Drasavo.MrGun.Animation;
 using Drasavo.MrGun.Data;
 using Drasavo.MrGun.Game;
-using Drasavo.MrGun.Helpers;
 using Drasavo.MrGun.Utils;
 using UnityEngine;
 using Utility = Drasavo.MrGun.Utils.Utility;
@@ -106,7 +104,7 @@ public class EnemyViewController : PhysicsObject
         playerHeight = this.GetComponent<BoxCollider2D>().size.y;
 
         // Zeroes the collider event for the current platform so the arriving enemy is not blocked.
-        EventController.Instance().enableStepColliderEvent(GameState.SharedInstance.platformIndex, false);
+        EventController.Instance().enableStepColliderEvent.Invoke(GameState.SharedInstance.platformIndex, false);
         
         if (enemyData.ID > 0)
         {
@@ -232,8 +230,8 @@ public class EnemyViewController : PhysicsObject
                     }
                     
                     StopMoving();
-                    EventController.Instance().enableStepColliderEvent(GameState.SharedInstance.platformIndex + 1, false);
-                    EventController.Instance().enableBaseStepColliderEvent(GameState.SharedInstance.platformIndex + 1, false);
+                    EventController.Instance().enableStepColliderEvent.Invoke(GameState.SharedInstance.platformIndex + 1, false);
+                    EventController.Instance().enableBaseStepColliderEvent.Invoke(GameState.SharedInstance.platformIndex + 1, false);
                 }
             }
             else
@@ -251,8 +249,8 @@ public class EnemyViewController : PhysicsObject
                         transform.localScale = Constants.playerScaleRight;
                     }
                    StopMoving();
-                    EventController.Instance().enableStepColliderEvent(GameState.SharedInstance.platformIndex + 1, false);
-                    EventController.Instance().enableBaseStepColliderEvent(GameState.SharedInstance.platformIndex + 1, false);
+                    EventController.Instance().enableStepColliderEvent.Invoke(GameState.SharedInstance.platformIndex + 1, false);
+                    EventController.Instance().enableBaseStepColliderEvent.Invoke(GameState.SharedInstance.platformIndex + 1, false);
                 }
             }
             

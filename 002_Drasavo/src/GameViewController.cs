@@ -110,6 +110,13 @@ public class GameViewController : MonoBehaviour
 
     }
 
+    // A tap on the game screen fires while the hero aims; FireBullets ignores it otherwise.
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0))
+            player.FireBullets();
+    }
+
     //shows banner if banner is loaded else waites for banner to load
     public void ShowBannerAd()
     {

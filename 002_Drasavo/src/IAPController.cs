@@ -56,7 +56,7 @@ public class IAPController : MonoBehaviour,IStoreListener {
 
 		foreach (CoinShopItemData coinItem in metaData.GetAllShopItems()) {
 
-			if (coinItem.itemType == ProductType.k_NonConsumable) {
+			if (coinItem.itemType == ShopItemType.RemoveAds) {
 				builder.AddProduct (coinItem.productID, UnityEngine.Purchasing.ProductType.NonConsumable);
 			} else {
 				builder.AddProduct (coinItem.productID, UnityEngine.Purchasing.ProductType.Consumable);

@@ -64,6 +64,12 @@ public class PaisaPlugin : MonoBehaviour
 	}
 	public void ShowBanner()
 	{
+		banner.Show();
+	}
+
+	public void ShowInterstitial()
+	{
+		interstitial.Show();
 	}
 
 	public void HideBanner()

@@ -30,7 +30,7 @@ public class ShopController
         // Stored so the coin reward animation can start from the tapped item once the store
         // confirms, which happens later through PurchaseComleted.
         PurchaseItemPos = itemPos;
-        Drasavo.MrGun.Game.GameController.SharedInstance.iapController.PurchaseItem(id, Drasavo.MrGun.Utils.IAPPlacement.Shop);
+        Drasavo.MrGun.Game.GameController.SharedInstance.iapController.PurchaseItem(id, Drasavo.MrGun.Utils.IAPPlacement.k_coinShoProduct);
     }
 
     public void PurchaseComleted(string id)

@@ -58,6 +58,7 @@ namespace Drasavo.MrGun.Game
             gunStoreController = new GunStoreController();
             herosStoreController = new HerosStoreController();
             iapController=new GameObject("IAP").AddComponent<IAPController>();
+            Object.DontDestroyOnLoad(iapController.gameObject);
             shopController = new ShopController();
             settingsController = new SettingsController();
             appRatingController = new AppRatingController();

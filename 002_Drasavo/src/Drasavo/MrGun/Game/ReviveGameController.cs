@@ -24,6 +24,7 @@ namespace Drasavo.MrGun.Game
 
         public void ShowVideo()
         {
+            PaisaPlugin.Instance.ShowRewardedVideo(reviveGameViewController.RewardedVideoSuccessCallback, reviveGameViewController.RewardedVideoFailureCallback, reviveGameViewController.RewardedVideoSkipCallback);
         }
 
         /// <summary>

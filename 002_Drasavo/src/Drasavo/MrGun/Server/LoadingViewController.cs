@@ -17,6 +17,7 @@ namespace Drasavo.MrGun.Server
             // game.
             ServerController.SharedInstance.Create(LoadingSuccessfull, LoadingFailed, UpdateServerProgress, this);
             PaisaPlugin.Instance.Initialize();
+            Module.InitAndroidCustomAPI();
             sider.value = 0;
         }
 

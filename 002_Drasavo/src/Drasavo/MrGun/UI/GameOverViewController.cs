@@ -26,6 +26,7 @@ namespace Drasavo.MrGun.UI
         /// </summary>
         private void OnEnable()
         {
+            Instance = this;
             scoreText.text = GameState.SharedInstance.Score.ToString();
             beatScoreText.text = GameState.SharedInstance.BestScore.ToString();
             levelText.text = "LEVEL: " + GameState.SharedInstance.Level;

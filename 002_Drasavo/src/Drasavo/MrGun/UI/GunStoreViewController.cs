@@ -41,6 +41,7 @@ namespace Drasavo.MrGun.UI
 
         public void OnEnable()
         {
+            Instance = this;
             fader.SetActive(true);
             LoadBackground();
             // Subscribes to a static event; CloseView unsubscribes, so the view must close through

@@ -1,0 +1,11 @@
+namespace Drasavo.MrGun.Animation
+{
+	/// <summary>
+	/// How an enemy enters the screen.
+	/// </summary>
+	public enum EnemyEntryType
+	{
+		Walk,
+		Jump
+	}
+}

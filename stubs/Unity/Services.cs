@@ -1,0 +1,290 @@
+// Stand-in for the Unity engine: time, screen, input, logging, application, prefs, resources, JSON, WWW, analytics, scenes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
+using System.Threading.Tasks;
+using UnityStandIn;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public static class Time
+	{
+		public static float deltaTime => Player.FrameTime;
+		public static float fixedDeltaTime => Player.FrameTime;
+		public static float time => (float)Engine.now;
+		public static int frameCount => Engine.frame;
+	}
+
+	public static class Screen
+	{
+		public static int width => 1080;
+		public static int height => 1920;
+	}
+
+	public static class Input
+	{
+		internal static bool tapped;
+		public static bool GetMouseButtonDown(int button) => button == 0 && tapped;
+		public static bool GetMouseButton(int button) => button == 0 && tapped;
+		public static bool GetMouseButtonUp(int button) => button == 0 && tapped;
+		public static Vector3 mousePosition => new Vector3(540, 960, 0);
+		public static int touchCount => 0;
+	}
+
+	public static class Debug
+	{
+		static void Write(object message)
+		{
+			var o = Console.Out;
+			o.WriteLine(message == null ? "Null" : message.ToString());
+			o.Flush();
+		}
+		public static void Log(object message) => Write(message);
+		public static void LogWarning(object message) => Write(message);
+		public static void LogError(object message) => Write(message);
+		public static void LogException(Exception exception) => Engine.LogException(exception);
+	}
+
+	public static class Application
+	{
+		public static string persistentDataPath => Settings.DataPath;
+		public static string temporaryCachePath => Settings.CachePath;
+		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static string identifier => "com.example.shootinggame";
+		public static NetworkReachability internetReachability =>
+			Settings.Internet ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+		public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+	}
+
+	public static class SystemInfo
+	{
+		public static string deviceUniqueIdentifier => Settings.DeviceId;
+	}
+
+	// Values live in memory and the whole file <data path>/prefs.json is written on every change.
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, object> values;
+		static Dictionary<string, object> V { get { if (values == null) Load(); return values; } }
+
+		internal static void Load()
+		{
+			values = new Dictionary<string, object>();
+			string file = Path.Combine(Settings.DataPath, "prefs.json");
+			if (!File.Exists(file)) return;
+			try
+			{
+				using var doc = JsonDocument.Parse(File.ReadAllText(file));
+				foreach (var p in doc.RootElement.EnumerateObject())
+				{
+					if (p.Value.ValueKind == JsonValueKind.String) values[p.Name] = p.Value.GetString();
+					else if (p.Value.ValueKind == JsonValueKind.Number)
+					{
+						string raw = p.Value.GetRawText();
+						if (raw.IndexOfAny(new[] { '.', 'e', 'E' }) >= 0) values[p.Name] = p.Value.GetSingle();
+						else values[p.Name] = p.Value.GetInt32();
+					}
+				}
+			}
+			catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + file + ": " + e.Message); }
+		}
+
+		static void Write()
+		{
+			using var ms = new MemoryStream();
+			using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = true }))
+			{
+				w.WriteStartObject();
+				foreach (var p in V)
+				{
+					if (p.Value is string s) w.WriteString(p.Key, s);
+					else if (p.Value is int i) w.WriteNumber(p.Key, i);
+					else
+					{
+						string f = ((float)p.Value).ToString("R", CultureInfo.InvariantCulture);
+						w.WritePropertyName(p.Key);
+						w.WriteRawValue(f.IndexOfAny(new[] { '.', 'E' }) >= 0 || f.Contains("Infinity") || f == "NaN" ? f : f + ".0");
+					}
+				}
+				w.WriteEndObject();
+			}
+			File.WriteAllBytes(Path.Combine(Settings.DataPath, "prefs.json"), ms.ToArray());
+		}
+
+		static T Get<T>(string key, T d) => V.TryGetValue(key, out var v) && v is T t ? t : d;
+		static void Set(string key, object v) { V[key] = v; Write(); }
+		public static string GetString(string key) => Get(key, "");
+		public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
+		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
+		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
+		public static void SetString(string key, string value) => Set(key, value ?? "");
+		public static void SetInt(string key, int value) => Set(key, value);
+		public static void SetFloat(string key, float value) => Set(key, value);
+		public static bool HasKey(string key) => V.ContainsKey(key);
+		public static void DeleteKey(string key) { if (V.Remove(key)) Write(); }
+		public static void DeleteAll() { V.Clear(); Write(); }
+		public static void Save() => Write();
+	}
+
+	// Loads from the folder Resources beside the running assembly: path.* as a TextAsset, path.asset as JSON onto a ScriptableObject.
+	public static class Resources
+	{
+		static string Find(string path, bool asset)
+		{
+			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar));
+			string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
+			if (!Directory.Exists(dir)) return null;
+			if (asset) return File.Exists(full + ".asset") ? full + ".asset" : null;
+			return Directory.GetFiles(dir, file + ".*").Where(f => Path.GetFileNameWithoutExtension(f) == file && !f.EndsWith(".meta")).OrderBy(f => f.EndsWith(".asset")).ThenBy(f => f, StringComparer.Ordinal).FirstOrDefault();
+		}
+
+		public static Object Load(string path) => Load(path, typeof(Object));
+		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+		public static Object Load(string path, Type type)
+		{
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				string a = Find(path, true);
+				if (a == null) return null;
+				var so = ScriptableObject.CreateInstance(type);
+				so.name = Path.GetFileName(path);
+				JsonUtility.FromJsonOverwrite(File.ReadAllText(a), so);
+				return so;
+			}
+			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
+			string f = Find(path, false);
+			return f == null ? null : new TextAsset(File.ReadAllText(f)) { name = Path.GetFileName(path) };
+		}
+
+		public static void UnloadAsset(Object assetToUnload) { }
+	}
+
+	// Public fields, by System.Text.Json; invalid JSON throws ArgumentException as Unity's does.
+	public static class JsonUtility
+	{
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions
+		{
+			IncludeFields = true,
+			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { FieldsOnly } }
+		};
+		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
+
+		static void FieldsOnly(JsonTypeInfo info)
+		{
+			if (info.Kind != JsonTypeInfoKind.Object) return;
+			for (int i = info.Properties.Count - 1; i >= 0; i--)
+				if (!(info.Properties[i].AttributeProvider is FieldInfo f) || f.IsDefined(typeof(NonSerializedAttribute), false))
+					info.Properties.RemoveAt(i);
+		}
+
+		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+		public static object FromJson(string json, Type type)
+		{
+			if (string.IsNullOrWhiteSpace(json)) return null;
+			if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
+			try { return JsonSerializer.Deserialize(json, type, options); }
+			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+		}
+
+		public static void FromJsonOverwrite(string json, object objectToOverwrite)
+		{
+			if (string.IsNullOrWhiteSpace(json)) return;
+			try
+			{
+				using var doc = JsonDocument.Parse(json);
+				foreach (var p in doc.RootElement.EnumerateObject())
+				{
+					var f = objectToOverwrite.GetType().GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (f != null && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+						f.SetValue(objectToOverwrite, p.Value.Deserialize(f.FieldType, options));
+				}
+			}
+			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
+		}
+
+		public static string ToJson(object obj) => ToJson(obj, false);
+		public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+	}
+
+	// file:// is read at once; http(s) only on this machine (loopback), fetched in the background; any other host is refused.
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { AllowAutoRedirect = false, UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
+		readonly Task<(byte[], string)> fetch;
+		byte[] data;
+		string err;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out Uri uri)) { err = "malformed URL"; return; }
+			if (uri.IsFile)
+			{
+				try { data = File.ReadAllBytes(uri.LocalPath); }
+				catch (Exception e) { err = "Cannot read " + uri.LocalPath + ": " + e.Message; }
+			}
+			else if (uri.Scheme != "http" && uri.Scheme != "https") err = "unsupported URL";
+			else if (!uri.IsLoopback) err = "host not on this machine";
+			else fetch = Task.Run(async () =>
+			{
+				try
+				{
+					using var r = await client.GetAsync(uri);
+					byte[] b = await r.Content.ReadAsByteArrayAsync();
+					return r.IsSuccessStatusCode ? (b, (string)null) : (b, (int)r.StatusCode + " " + r.ReasonPhrase);
+				}
+				catch (Exception e) { return ((byte[])null, e.Message); }
+			});
+		}
+
+		public string url { get; }
+		public bool isDone => fetch == null || fetch.IsCompleted;
+		public override bool keepWaiting => !isDone;
+		void Sync() { if (fetch != null && fetch.IsCompleted && data == null && err == null) (data, err) = fetch.Result; }
+		public string error { get { Sync(); return err; } }
+		public byte[] bytes { get { Sync(); return data ?? new byte[0]; } }
+		public string text => Encoding.UTF8.GetString(bytes);
+		public void Dispose() { }
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+
+	public static class Analytics
+	{
+		public static AnalyticsResult CustomEvent(string customEventName) => CustomEvent(customEventName, null);
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			string data = eventData == null ? "" : string.Join(", ", eventData.Select(p => p.Key + "=" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
+			Debug.Log("Analytics: " + customEventName + " {" + data + "}");
+			return AnalyticsResult.Ok;
+		}
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		// Takes effect at the end of the frame.
+		public static void LoadScene(string sceneName)
+		{
+			if (!Engine.scenes.ContainsKey(sceneName))
+				Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+			else Engine.pendingScene = sceneName;
+		}
+	}
+}

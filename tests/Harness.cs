@@ -24,6 +24,9 @@ static class Harness
 		return path;
 	}
 
+	static readonly Dictionary<FieldInfo, object> configDefaults = typeof(Drasavo.MrGun.Utils.Configs)
+		.GetFields(BindingFlags.Static | BindingFlags.NonPublic).ToDictionary(f => f, f => f.GetValue(null));
+
 	public static string Fresh(string dataPath = null, string titleData = null, bool internet = false)
 	{
 		dataPath = dataPath ?? NewDataPath();
@@ -39,6 +42,16 @@ static class Harness
 		SetStatic(typeof(IAPController), "m_StoreController", null);
 		SetStatic(typeof(IAPController), "m_StoreExtensionProvider", null);
 		ScrollRectSnapController.pageChanged = null;
+		// Configs' setters change its static defaults too: a new process starts from the built-in ones.
+		foreach (KeyValuePair<FieldInfo, object> field in configDefaults)
+			field.Key.SetValue(null, field.Value);
+		// The stand-ins' own memory of a process: store, server, device and ad switches.
+		UnityEngine.Purchasing.StoreStandIn.Paid = false;
+		UnityEngine.Purchasing.StoreStandIn.Owned.Clear();
+		((HashSet<string>)typeof(PlayFab.PlayFabClientAPI).GetField("usedReceipts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		Area730.Notifications.AndroidNotifications.Scheduled.Clear();
+		GoogleMobileAds.Api.AdsStandIn.FailLoads = false;
+		GoogleMobileAds.Api.AdsStandIn.SkipNextVideo = false;
 		return dataPath;
 	}
 

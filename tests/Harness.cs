@@ -27,7 +27,7 @@ static class Harness
 	static readonly Dictionary<FieldInfo, object> configDefaults = typeof(Drasavo.MrGun.Utils.Configs)
 		.GetFields(BindingFlags.Static | BindingFlags.NonPublic).ToDictionary(f => f, f => f.GetValue(null));
 
-	public static string Fresh(string dataPath = null, string titleData = null, bool internet = false)
+	public static string Fresh(string dataPath = null, string titleData = null, bool internet = false, bool keepStore = false)
 	{
 		dataPath = dataPath ?? NewDataPath();
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
@@ -47,8 +47,12 @@ static class Harness
 			field.Key.SetValue(null, field.Value);
 		// The stand-ins' own memory of a process: store, server, device and ad switches.
 		UnityEngine.Purchasing.StoreStandIn.Paid = false;
-		UnityEngine.Purchasing.StoreStandIn.Owned.Clear();
-		((HashSet<string>)typeof(PlayFab.PlayFabClientAPI).GetField("usedReceipts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		if (!keepStore)
+		{
+			// A reinstall keeps what the store and the server know; a new test starts without it.
+			UnityEngine.Purchasing.StoreStandIn.Owned.Clear();
+			((HashSet<string>)typeof(PlayFab.PlayFabClientAPI).GetField("usedReceipts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		}
 		Area730.Notifications.AndroidNotifications.Scheduled.Clear();
 		GoogleMobileAds.Api.AdsStandIn.FailLoads = false;
 		GoogleMobileAds.Api.AdsStandIn.SkipNextVideo = false;

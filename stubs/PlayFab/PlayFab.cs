@@ -1,4 +1,4 @@
-// Stand-in for the PlayFab client SDK (PlayFab, PlayFab.ClientModels): sign-in, title data from a file (env PLAYFAB_TITLE_DATA) and receipt checks, answered at once without a network.
+// Stand-in for the PlayFab client SDK (PlayFab, PlayFab.ClientModels): sign-in, title data from a file (env PLAYFAB_TITLE_DATA) and receipt checks, answered on the next frame (as a web request's answer comes later) without a network.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +34,18 @@ namespace PlayFab
     public static class PlayFabClientAPI
     {
         static readonly HashSet<string> usedReceipts = new HashSet<string>();
+        static PlayFabRunner runner;
+
+        // The answer reaches the caller on a later frame, never inside the call that asked for it.
+        static void Later(Action answer)
+        {
+            if (runner == null)
+            {
+                runner = new GameObject("PlayFabRunner").AddComponent<PlayFabRunner>();
+                UnityEngine.Object.DontDestroyOnLoad(runner.gameObject);
+            }
+            runner.pending.Add(answer);
+        }
 
         static bool Offline(string call, Action<PlayFabError> errorCallback, object customData)
         {
@@ -45,7 +57,7 @@ namespace PlayFab
         static void Fail(string call, Action<PlayFabError> errorCallback, PlayFabErrorCode code, string message, object customData, int http = 400)
         {
             Debug.Log("PlayFab: " + call + " failed: " + code);
-            if (errorCallback != null) errorCallback(new PlayFabError { HttpCode = http, Error = code, ErrorMessage = message, CustomData = customData });
+            if (errorCallback != null) Later(() => errorCallback(new PlayFabError { HttpCode = http, Error = code, ErrorMessage = message, CustomData = customData }));
         }
 
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
@@ -59,7 +71,7 @@ namespace PlayFab
             byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes((request.TitleId ?? PlayFabSettings.TitleId) + "/" + request.CustomId));
             string id = Convert.ToHexString(hash, 0, 8);
             Debug.Log("PlayFab: LoginWithCustomID ok");
-            if (resultCallback != null) resultCallback(new LoginResult { PlayFabId = id, SessionTicket = id + "-session", CustomData = customData });
+            if (resultCallback != null) Later(() => resultCallback(new LoginResult { PlayFabId = id, SessionTicket = id + "-session", CustomData = customData }));
         }
 
         // Title data: the flat JSON object (key -> string) in the file named by env PLAYFAB_TITLE_DATA; none without it.
@@ -83,7 +95,7 @@ namespace PlayFab
                 }
             }
             Debug.Log("PlayFab: GetTitleData ok (" + data.Count + " keys)");
-            if (resultCallback != null) resultCallback(new GetTitleDataResult { Data = data, CustomData = customData });
+            if (resultCallback != null) Later(() => resultCallback(new GetTitleDataResult { Data = data, CustomData = customData }));
         }
 
         // A receipt with its signature passes once; the same receipt again is ReceiptAlreadyUsed; a missing part is InvalidReceipt.
@@ -102,7 +114,22 @@ namespace PlayFab
                 return;
             }
             Debug.Log("PlayFab: ValidateGooglePlayPurchase ok");
-            if (resultCallback != null) resultCallback(new ValidateGooglePlayPurchaseResult { CustomData = customData });
+            if (resultCallback != null) Later(() => resultCallback(new ValidateGooglePlayPurchaseResult { CustomData = customData }));
+        }
+    }
+}
+
+namespace PlayFab
+{
+    public class PlayFabRunner : MonoBehaviour
+    {
+        internal readonly List<Action> pending = new List<Action>();
+
+        void Update()
+        {
+            var now = pending.ToArray();
+            pending.Clear();
+            foreach (var answer in now) answer();
         }
     }
 }

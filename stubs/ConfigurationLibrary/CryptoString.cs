@@ -7,8 +7,8 @@ namespace ConfigurationLibrary
 {
     public static class CryptoString
     {
-        static readonly byte[] Key = SHA256.HashData(Encoding.UTF8.GetBytes("Drasavo.MrGun stand-in key"));
-        static readonly byte[] IV = SHA256.HashData(Encoding.UTF8.GetBytes("Drasavo.MrGun stand-in iv"))[..16];
+        static readonly byte[] Key = SHA256.HashData(Encoding.UTF8.GetBytes("CryptoString stand-in key"));
+        static readonly byte[] IV = SHA256.HashData(Encoding.UTF8.GetBytes("CryptoString stand-in iv"))[..16];
         const string Mark = "CS1\n";
 
         public static string Encrypt(string text)

@@ -79,7 +79,7 @@ namespace UnityStandIn
 
 		public static List<string> ScreenLines()
 		{
-			var lines = Engine.Live<Text>().Where(t => t.isActiveAndEnabled)
+			var lines = Engine.Live<Text>().Where(t => t.isActiveAndEnabled && t.color.a > 0)
 				.Select(t => t.name + ": " + t.text.Replace("\r", "").Replace("\n", "\\n")).ToList();
 			lines.Add("buttons: " + string.Join(", ", Engine.Live<Button>().Where(b => b.isActiveAndEnabled && b.interactable).Select(b => b.name)));
 			return lines;

@@ -153,7 +153,6 @@ namespace GoogleMobileAds.Api
         static readonly RewardBasedVideoAd instance = new RewardBasedVideoAd();
         public static RewardBasedVideoAd Instance { get { return instance; } }
 
-        public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
 
         RewardBasedVideoAd() { }
@@ -170,7 +169,6 @@ namespace GoogleMobileAds.Api
             AdsStandIn.SkipNextVideo = false;
             Debug.Log("Ads: rewarded video shown" + (skip ? " (skipped)" : ""));
             RaiseOpening();
-            Raise(OnAdStarted, EventArgs.Empty);
             if (!skip) Raise(OnAdRewarded, new Reward { Type = "coins", Amount = 1 });
             RaiseClosed();
         }

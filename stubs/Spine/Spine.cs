@@ -7,20 +7,15 @@ namespace Spine
     {
         public Animation(string name, float duration) { Name = name; Duration = duration; }
         public string Name { get; private set; }
-        public float Duration { get; set; }
+        public float Duration { get; private set; }
     }
 
     public class TrackEntry
     {
         public Animation animation;
-        public Animation Animation { get { return animation; } }
-        public int TrackIndex { get; internal set; }
-        public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1f;
-        public float TrackTime { get; set; }
-        internal float nextEnd;
-        internal bool ended;
-        public override string ToString() { return animation == null ? "<none>" : animation.Name; }
+        internal bool Loop, ended;
+        internal float TrackTime, nextEnd;
     }
 
     public class AnimationState
@@ -28,9 +23,9 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
         public event TrackEntryDelegate Complete;
 
-        // Clip lengths in seconds; a clip not listed lasts DefaultClipLength. Tests may change them.
-        public static float DefaultClipLength = 1f;
-        public static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>
+        // Clip lengths in seconds; a clip not listed lasts DefaultClipLength.
+        const float DefaultClipLength = 1f;
+        static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>
         {
             { "Idle", 1f }, { "Dead", 1f }, { "Shoot", 0.5f }, { "Straight Shoot", 0.5f }, { "Hit", 0.4f },
             { "Walk Start", 0.3f }, { "Walk", 0.6f }, { "Walk end", 0.3f }, { "JumpDwon", 0.5f },
@@ -43,18 +38,14 @@ namespace Spine
         {
             float length;
             if (!ClipLengths.TryGetValue(animationName ?? "", out length)) length = DefaultClipLength;
-            var entry = new TrackEntry { animation = new Animation(animationName, length), Loop = loop, TrackIndex = trackIndex, nextEnd = length };
+            var entry = new TrackEntry { animation = new Animation(animationName, length), Loop = loop, nextEnd = length };
             while (tracks.Count <= trackIndex) tracks.Add(null);
             tracks[trackIndex] = entry;
             return entry;
         }
 
-        public TrackEntry GetCurrent(int trackIndex) { return trackIndex < tracks.Count ? tracks[trackIndex] : null; }
-
-        public void ClearTracks() { tracks.Clear(); }
-
         // A non-looping clip fires Complete once at its end and then holds; a looping one fires at the end of every loop.
-        public void Update(float delta)
+        internal void Update(float delta)
         {
             for (int i = 0; i < tracks.Count; i++)
             {
@@ -80,7 +71,7 @@ namespace Spine
     public class RegionAttachment : Attachment
     {
         public RegionAttachment(string name) : base(name) { }
-        public float X, Y, Rotation, ScaleX = 1, ScaleY = 1;
+        public float Rotation;
         public object RendererObject;
         // Spine recomputes the quad's corners here; nothing is drawn in the stand-in.
         public void UpdateOffset() { }

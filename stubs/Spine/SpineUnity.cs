@@ -10,20 +10,10 @@ namespace Spine.Unity
         [NonSerialized] public Spine.AnimationState state = new Spine.AnimationState();
         [NonSerialized] public Skeleton skeleton = new Skeleton();
         public bool loop;
-        public float timeScale = 1f;
-
-        public Spine.AnimationState AnimationState { get { return state; } }
-        public Skeleton Skeleton { get { return skeleton; } }
-
-        public string AnimationName
-        {
-            get { var e = state.GetCurrent(0); return e == null ? null : e.animation.Name; }
-            set { if (string.IsNullOrEmpty(value)) state.ClearTracks(); else state.SetAnimation(0, value, loop); }
-        }
 
         void Update()
         {
-            state.Update(Time.deltaTime * timeScale);
+            state.Update(Time.deltaTime);
         }
     }
 }
@@ -39,8 +29,6 @@ namespace Spine.Unity.Modules
 
         [NonSerialized] RegionAttachment attachment;
         [NonSerialized] Slot spineSlot;
-
-        public RegionAttachment Attachment { get { return attachment; } }
 
         void Start()
         {

@@ -55,12 +55,6 @@ namespace Area730.Notifications
             Debug.Log("Notifications: scheduled " + notification);
         }
 
-        public static void cancelNotification(int id)
-        {
-            Scheduled.RemoveAll(s => s.ID == id);
-            Debug.Log("Notifications: cancelled " + id);
-        }
-
         public static void cancelAll()
         {
             Scheduled.Clear();

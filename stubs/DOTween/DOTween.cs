@@ -21,7 +21,6 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal UnityEngine.Object target;
 
-        public bool IsComplete() { return isComplete; }
 
         // Runs up to dt seconds of this loop; returns the time left over when the loop ends, or -1 while it runs.
         internal abstract float Run(float dt);

@@ -53,8 +53,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
 		public Transform Find(string n) { foreach (var c in m_Children) if (c.name == n) return c; return null; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -85,9 +83,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		[SerializeField] internal Vector2 m_SizeDelta = new Vector2(100, 100);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 	}
 
 	public class Renderer : Component

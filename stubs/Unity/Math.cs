@@ -143,13 +143,7 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white => new Color(1, 1, 1, 1);
-		public static Color black => new Color(0, 0, 0, 1);
 		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color red => new Color(1, 0, 0, 1);
-		public static Color green => new Color(0, 1, 0, 1);
-		public static Color blue => new Color(0, 0, 1, 1);
-		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
 		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 		public static bool operator ==(Color x, Color y) => x.Equals(y);
 		public static bool operator !=(Color x, Color y) => !x.Equals(y);
@@ -181,7 +175,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Epsilon = float.Epsilon;
@@ -207,10 +200,6 @@ namespace UnityEngine
 		public static float Round(float f) => (float)Math.Round(f);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static int RoundToInt(float f) => (int)Math.Round(f);
-		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-		public static int FloorToInt(float f) => (int)Math.Floor(f);
-		public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), 1.1E-44f);
 	}
 
 	public static class Random
@@ -222,6 +211,5 @@ namespace UnityEngine
 		public static int Range(int min, int max) => max <= min ? min : R.Next(min, max);
 		public static float Range(float min, float max) => min + (float)R.NextDouble() * (max - min);
 		public static float value => (float)R.NextDouble();
-		public static void InitState(int seed) => Seed(seed);
 	}
 }

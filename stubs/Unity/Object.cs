@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
-		public int GetInstanceID() => m_InstanceID;
 
 		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
@@ -27,7 +26,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.destroys.Add((obj, Engine.now + Math.Max(0, t))); }
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -205,7 +203,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() => Engine.StopRoutines(this);
 		public void Invoke(string methodName, float time) => Engine.invokes.Add(new Invocation { b = this, method = methodName, due = Engine.now + time });
 		public static void print(object message) => Debug.Log(message);
 	}

@@ -43,7 +43,6 @@ namespace UnityEngine
 		public Vector2 normal { get; set; }
 		public float distance { get; set; }
 		public float fraction { get; set; }
-		public Rigidbody2D rigidbody => collider == null ? null : collider.attachedRigidbody;
 		public Transform transform => collider == null ? null : collider.transform;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
@@ -54,7 +53,6 @@ namespace UnityEngine
 		[SerializeField] float m_GravityScale = 1f, m_Mass = 1f;
 		[SerializeField] Vector2 m_Velocity;
 
-		public RigidbodyType2D bodyType { get { return m_BodyType; } set { m_BodyType = value; } }
 		public bool isKinematic { get { return m_BodyType == RigidbodyType2D.Kinematic; } set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value > 0 ? value : 0.0001f; } }

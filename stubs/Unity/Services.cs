@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static float deltaTime => Player.FrameTime;
 		public static float fixedDeltaTime => Player.FrameTime;
 		public static float time => (float)Engine.now;
-		public static int frameCount => Engine.frame;
 	}
 
 	public static class Screen
@@ -36,10 +35,6 @@ namespace UnityEngine
 	{
 		internal static bool tapped;
 		public static bool GetMouseButtonDown(int button) => button == 0 && tapped;
-		public static bool GetMouseButton(int button) => button == 0 && tapped;
-		public static bool GetMouseButtonUp(int button) => button == 0 && tapped;
-		public static Vector3 mousePosition => new Vector3(540, 960, 0);
-		public static int touchCount => 0;
 	}
 
 	public static class Debug
@@ -133,7 +128,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static bool HasKey(string key) => V.ContainsKey(key);
 		public static void DeleteKey(string key) { if (V.Remove(key)) Write(); }
-		public static void DeleteAll() { V.Clear(); Write(); }
 		public static void Save() => Write();
 	}
 

@@ -26,10 +26,6 @@ namespace UnityEngine.Events
 		[SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 		[NonSerialized] internal List<Delegate> m_Calls = new List<Delegate>();
 
-		public int GetPersistentEventCount() => m_PersistentCalls.Count;
-		public Object GetPersistentTarget(int index) => m_PersistentCalls[index].m_Target;
-		public string GetPersistentMethodName(int index) => m_PersistentCalls[index].m_MethodName;
-		public void RemoveAllListeners() => m_Calls.Clear();
 		internal void AddCall(Delegate d) { if (d != null) m_Calls.Add(d); }
 		internal void RemoveCall(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
 
@@ -140,7 +136,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] bool m_Interactable = true;
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public bool IsInteractable() => m_Interactable;
 	}
 
 	public class Button : Selectable
@@ -155,11 +150,8 @@ namespace UnityEngine.UI
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 		[SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
 		public float value { get { return m_Value; } set { Set(value); } }
-		public float normalizedValue => m_MaxValue == m_MinValue ? 0 : (m_Value - m_MinValue) / (m_MaxValue - m_MinValue);
 
 		void Set(float v)
 		{

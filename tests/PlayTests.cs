@@ -35,7 +35,7 @@ public class PlayTests
 	}
 
 	// Waits for the hero to aim at an enemy standing still, then for the sweep to point at the target.
-	static void ShootAt(Func<EnemyViewController, Vector3> target)
+	internal static void ShootAt(Func<EnemyViewController, Vector3> target)
 	{
 		WaitFor(() => State.getGamePlayState() == GamePlayState.k_aimHero && Enemy() != null && Enemy().animController.animstate == "Idle");
 		Vector3 start = Hero.transform.position + Vector3.up * 0.5f;
@@ -47,7 +47,7 @@ public class PlayTests
 		Player.Tap();
 	}
 
-	static Vector3 Body(EnemyViewController enemy)
+	internal static Vector3 Body(EnemyViewController enemy)
 	{
 		return enemy.transform.position + Vector3.up * 0.5f;
 	}

@@ -1,6 +1,7 @@
 using System.IO;
 using Drasavo.MrGun.Database;
 using Drasavo.MrGun.Game;
+using Drasavo.MrGun.Utils;
 using UnityStandIn;
 using Xunit;
 
@@ -66,5 +67,36 @@ public class SavedProgressTests
 		Assert.Equal(new[] { 0, 2 }, again.UnlockedHeros);
 		Assert.Equal(13, again.GunID);
 		Assert.False(again.IsUnlockedGun(5));
+	}
+
+	[Fact]
+	public void ProgressMadeInTheGameComesBackOnTheNextStart()
+	{
+		string data = Harness.Fresh();
+		Harness.StartGame();
+		Player.Press("GunStore");
+		Player.Press("Unlock");
+		int gun = GameState.SharedInstance.GunID;
+		Player.Press("Back");
+		Player.Press("Settings");
+		Player.Press("Sound");
+		Player.Press("Back");
+		Player.Press("Play");
+		PlayTests.ShootAt(PlayTests.Body);
+		Player.Wait(1);
+		Assert.Equal(5, GameState.SharedInstance.Score);
+		GameViewController.Instance.GameOver();
+		Player.Wait(2.5f);
+		Assert.Equal(Views.GameOver, GameViewController.Instance.viewController.currentView);
+
+		Harness.Fresh(data);
+		Harness.StartGame();
+		Assert.Equal("BEST : 5", Harness.Text("BestScore"));
+		Assert.Equal("200", Harness.Text("Coins"));
+		Assert.Equal("1", Harness.Text("Level"));
+		Assert.Equal(gun, GameState.SharedInstance.GunID);
+		Assert.True(GameState.SharedInstance.IsUnlockedGun(gun));
+		Assert.False(SoundController.Instance.IsSFXEnabled);
+		Assert.Same(GameViewController.Instance.viewController.iconsRef.guns[gun], GameViewController.Instance.player.GetComponent<Spine.Unity.Modules.SpriteAttacher>().sprite);
 	}
 }

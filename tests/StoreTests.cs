@@ -85,6 +85,10 @@ public class StoreTests
 		Harness.Fresh();
 		Harness.StartGame();
 		Player.Press("Outfits");
+		// The selected hero's button does nothing; a locked one says so.
+		Player.Press("Hero0");
+		Assert.Null(Harness.Text("InfoText"));
+		Assert.Equal(0, GameState.SharedInstance.HeroID);
 		Player.Press("Hero1");
 		Assert.StartsWith("This hero is locked.", Harness.Text("InfoText"));
 		Player.Press("OK");

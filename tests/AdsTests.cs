@@ -109,6 +109,8 @@ public class AdsTests
 		Harness.StartGame();
 		ToGameOver(Configs.KillsToShowRevive);
 		Assert.Equal(Drasavo.MrGun.Utils.Views.ReviveGame, Views().currentView);
+		// An overlay: the play view stays open under it.
+		Assert.True(Views().gamePlayViewController.gameObject.activeSelf);
 		Assert.DoesNotContain("Cancel", Harness.Text("buttons"));
 		Player.Wait(3.1f);
 		Assert.Contains("Cancel", Harness.Text("buttons"));

@@ -113,6 +113,13 @@ public class StoreTests
 		Player.Press("Back");
 		Assert.Equal(hero, GameViewController.Instance.player.heroId);
 		Assert.Equal(Drasavo.MrGun.Utils.Views.MainMenu, Views().currentView);
+
+		// The new hero walks in, and plays as the first one did.
+		Player.Wait(3);
+		Player.Press("Play");
+		PlayTests.ShootAt(PlayTests.Body);
+		Player.Wait(3);
+		Assert.Equal(5, GameState.SharedInstance.Score);
 	}
 
 	static int Cells()

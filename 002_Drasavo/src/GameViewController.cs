@@ -328,12 +328,16 @@ public class GameViewController : MonoBehaviour
     {
         if (player.heroId != id)
         {
-            // The new hero is fully wired before the old one is destroyed so the bullet controller
-            // never references a destroyed player.
+            // The old hero is deactivated first: Destroy takes effect at the end of the frame, and its
+            // last update would stop the new hero's walk. The new one has to walk in, and the enemy
+            // already standing there aims at it.
+            player.gameObject.SetActive(false);
+            heroReached = false;
             PlayerController playerController = heroSpawner.SpawnHero();
             playerController.LoadPlayer(PlayerReachedTarget);
             bulletController.player = playerController;
             playerController.bulletController = bulletController;
+            enemySpawner.EnemyBulletController.enemy.PlayerTransform = playerController.transform;
             Destroy(player.gameObject);
             player = playerController;
         }

@@ -73,11 +73,15 @@ public class MenuTests
 			Assert.Null(Harness.Text("InfoText"));
 		}
 
+		// The video's reward is saved whole even when the screen is left while it counts up.
+		Player.Press("Video");
+		Player.Wait(0.5f);
 		Player.Press("MainMenu");
 		Player.Wait(1);
 		Assert.Equal(Drasavo.MrGun.Utils.Views.MainMenu, Views().currentView);
 		Assert.Equal(0, GameState.SharedInstance.Score);
 		Assert.Equal("BEST : 35", Harness.Text("BestScore"));
+		Assert.Equal(540, GameState.SharedInstance.Coins);
 	}
 
 	[Fact]
@@ -103,6 +107,14 @@ public class MenuTests
 		Player.Press("Music");
 		Assert.Equal("ON", Harness.Text("MusicOn"));
 		Assert.Equal(0.45f, SoundController.Instance.musicSource.volume);
+
+		// Sound is still off: no effect plays, whichever player asks; switched on, they play again.
+		SoundController.Instance.PlayGunFire(0);
+		Assert.DoesNotContain(SoundController.Instance.soundsSources, source => source.isPlaying);
+		Player.Press("Sound");
+		Player.Wait(1);
+		SoundController.Instance.PlayGunFire(0);
+		Assert.Contains(SoundController.Instance.soundsSources, source => source.isPlaying);
 	}
 
 	static void ReloadAtLevel(int level)

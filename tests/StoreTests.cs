@@ -64,6 +64,13 @@ public class StoreTests
 		Player.Press("Unlock");
 		Assert.StartsWith("Not engough Gold", Harness.Text("InfoText"));
 		Assert.Equal(200, GameState.SharedInstance.Coins);
+
+		// Reopened, the store is still on that page and shows the price Unlock takes.
+		Player.Press("OK");
+		Player.Press("Back");
+		Player.Wait(1);
+		Player.Press("GunStore");
+		Assert.Equal("500", Harness.Text("UnlockPrice"));
 	}
 
 	[Fact]
@@ -173,8 +180,10 @@ public class StoreTests
 		Harness.StartGame();
 		Assert.False(GameState.SharedInstance.RemoveAd);
 		Player.Press("Settings");
-		Player.Press("Restore");
+		string log = Harness.Log(() => Player.Press("Restore"));
 		Assert.True(GameState.SharedInstance.RemoveAd);
+		Assert.Contains("Analytics: Purchase Successfull GP", log);
+		Assert.DoesNotContain("Exception", log);
 	}
 
 	[Fact]

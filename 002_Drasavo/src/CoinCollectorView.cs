@@ -105,8 +105,10 @@ public class CoinCollectorView : MonoBehaviour
         if(interval > count) {
             interval = count;
         }
-        // Integer split: a reward of 12 pays 2 per step over 5 steps, and the remaining 2 are
-        // added after the loop.
+        // The whole reward is saved at once, so leaving the screen cannot cut it short; the label
+        // counts up in an integer split: a reward of 12 shows 2 per step over 5 steps, and the
+        // remaining 2 after the loop.
+        GameState.SharedInstance.AddCoins(count);
         int intervalReward = count / interval;
         int addedReward = 0;
         int i = 0;
@@ -115,15 +117,12 @@ public class CoinCollectorView : MonoBehaviour
         StartCoroutine(MoveCoins(animStartPos, finalPos.transform.position));
 
         while (i < interval) {
-            GameState.SharedInstance.AddCoins(intervalReward);
             addedReward += intervalReward;
             i++;
             SoundController.Instance.PlayCoinsCollectionSound (0.6f);
             yield return new WaitForSeconds(animateRewardWaitDuration);
-            rewardText.text =  GameState.SharedInstance.Coins.ToString();
+            rewardText.text =  (GameState.SharedInstance.Coins - count + addedReward).ToString();
         }
-        // Adds the remainder so the full reward always lands.
-        GameState.SharedInstance.AddCoins(count - addedReward);
         rewardText.text = GameState.SharedInstance.Coins.ToString();
     }
 

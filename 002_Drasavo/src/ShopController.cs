@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shop logic that starts store purchases and applies coin or ad-removal rewards; the view
-/// reference is set only by Open, so Open must run before CloseView or PurchaseComleted.
+/// reference is set only by Open, so Open must run before CloseView. A purchase or restore works
+/// without it.
 /// </summary>
 public class ShopController
 {
@@ -48,8 +49,9 @@ public class ShopController
                 Drasavo.MrGun.Game.GameState.SharedInstance.RemoveAd = true;
                 PaisaPlugin.Instance.HideBanner();
                 // Rebuilds the cells so the remove-ads item drops out of the list now that
-                // RemoveAd is set.
-                shopViewController.InitiaiseCells();
+                // RemoveAd is set; a shop not opened in this scene builds them when it opens.
+                if (shopViewController != null)
+                    shopViewController.InitiaiseCells();
             }
 
             AnalyticsController.InAppSuccessAnalytics(shopItemData.productID, shopItemData.price);

@@ -132,8 +132,6 @@ public class SoundController : MonoBehaviour
     public void PlayGunFire(int GunId, float volume = 1.0f)
     {
         int currIndex = GunId%gunSounds.Length;
-        // These players skip the sound-effects setting and play even when effects are off; only
-        // the private PlayOneShot checks it.
         AudioSource source = GetSoundsSource();
         if (source != null)
         {
@@ -265,9 +263,11 @@ public class SoundController : MonoBehaviour
 
 	/// <summary>
 	/// Returns the first source that is not playing, or null when all are busy, so at most
-	/// soundsSources.Length clips overlap.
+	/// soundsSources.Length clips overlap; null too when sound effects are off, so no player plays.
 	/// </summary>
 	AudioSource GetSoundsSource(){
+        if (!IsSFXEnabled)
+            return null;
         for (int i = 0; i < soundsSources.Length; i++)
         {
             AudioSource currSource = soundsSources[i];

@@ -47,9 +47,9 @@ namespace Drasavo.MrGun.UI
             // Subscribes to a static event; CloseView unsubscribes, so the view must close through
             // CloseView or later opens will add the handler again.
             ScrollRectSnapController.pageChanged += PageChanged;
-            // The price starts at page 1's value, matching the default page range in
-            // UnlockRandomGun.
-            unlockCoinsText.text = Drasavo.MrGun.Utils.Configs.GunsPage1Price.ToString();
+            // The price is the current page's, which the snap controller keeps between openings and
+            // UnlockRandomGun charges.
+            UpdateUnlockPrices(scrollRectSnapController.minButtonsNum);
             videoRewardCoinText.text = "+" + Drasavo.MrGun.Utils.Configs.VideoAdsReward.ToString();
             guns = GameViewController.Instance.viewController.iconsRef.guns;
             SetPlayer();

@@ -33,6 +33,11 @@ public class AdsTests
 		string log = Harness.Log(() => Player.Wait(6));
 		Assert.Contains("Trying to show Banner Ads...", log);
 		Assert.True(PaisaPlugin.Instance.IsBannerShown());
+		// Its ad closes and a new one loads: that one is shown too.
+		BannerAdController banner = PaisaPlugin.Instance.GetComponent<BannerAdController>();
+		banner.HandleOnAdClosed(null, System.EventArgs.Empty);
+		Player.Wait(3);
+		Assert.True(Harness.Get<BannerView>(banner, "adUnit").Visible);
 
 		Harness.Fresh();
 		Harness.StartGame();
@@ -56,6 +61,7 @@ public class AdsTests
 			Assert.DoesNotContain("interstitial shown", Harness.Log(GameViewController.Instance.CheckForForceAds));
 		Assert.Contains("Ads: interstitial shown", Harness.Log(GameViewController.Instance.CheckForForceAds));
 		Assert.Equal(0, GameState.SharedInstance.levelCompleteOrFailed);
+		Assert.False(PaisaPlugin.Instance.IsInterstitialLoaded());
 
 		GameState.SharedInstance.RemoveAd = true;
 		for (int i = 0; i <= Configs.ForceAdsDeathCount; i++)
@@ -69,6 +75,7 @@ public class AdsTests
 		AdsStandIn.FailLoads = true;
 		string log = Harness.Log(Harness.StartGame);
 		Assert.Contains("HandleFailedToReceiveAd event received with message", log);
+		Assert.False(PaisaPlugin.Instance.IsRewardedVideoLoaded());
 		AdsStandIn.FailLoads = false;
 		Player.Wait(6);
 		Assert.True(PaisaPlugin.Instance.IsRewardedVideoLoaded());

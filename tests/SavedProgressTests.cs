@@ -23,6 +23,7 @@ public class SavedProgressTests
 		Assert.Equal(2.5f, DatabaseManager.GetFloat("DamageMultiplier"));
 		Assert.True(DatabaseManager.GetBool("RemoveAds"));
 		Assert.Equal(7, DatabaseManager.GetInt("Missing", 7));
+		Assert.Equal("YOUR_ADMOB_BANNER_ID", Configs.AdmobBannerID);
 
 		string prefs = File.ReadAllText(Path.Combine(data, "prefs.json"));
 		Assert.DoesNotContain("PlayerCoins", prefs);

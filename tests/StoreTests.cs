@@ -152,7 +152,7 @@ public class StoreTests
 		string log = Harness.Log(() => { Player.Press("Buy", 1); Player.Wait(2); });
 		Assert.Equal(1000, GameState.SharedInstance.Coins);
 		Assert.Contains("Analytics: Purchase Successfull GP", log);
-		Assert.Contains("GameAnalytics: business USD 1", log);
+		Assert.Contains("GameAnalytics: business USD 99 ", log);
 
 		Player.Press("Buy", 0);
 		Player.Wait(0.5f);

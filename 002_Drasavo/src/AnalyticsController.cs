@@ -54,7 +54,7 @@ public class AnalyticsController
 
     public static void InAppSuccessAnalytics(string pid, float price)
     {
-        // Revenue is rounded to a whole number before both sends, e.g. 0.99 becomes 1 and 0.49
+        // The server's Revenue is rounded to a whole number, e.g. 0.99 becomes 1 and 0.49
         // becomes 0.
         int iprice = (int) Mathf.Round(price);
         var data = GetUserData();
@@ -62,9 +62,9 @@ public class AnalyticsController
         data["Revenue"] = iprice;
         string eventToSend = AppendPlatform(PurchaseSuccessfull);
         SendAnalyticsToServer(eventToSend, data);
-        // GameAnalytics receives the same rounded amount with the product id as both item type and
-        // item id.
-        GameAnalytics.NewBusinessEvent("USD", iprice, pid, pid, string.Empty);
+        // GameAnalytics takes the amount in cents (99 for 0.99), with the product id as both item
+        // type and item id.
+        GameAnalytics.NewBusinessEvent("USD", (int) Mathf.Round(price * 100), pid, pid, string.Empty);
     }
 
     private static void SendAnalyticsToServer(string eventToSend)

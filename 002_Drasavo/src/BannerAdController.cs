@@ -40,8 +40,10 @@ public class BannerAdController : AdUnitController
         }
 
         adUnit = new BannerView(adUnitID, AdSize.Banner, adUnitPosition);
-        // A new banner starts hidden and becomes visible only through Show.
-        adUnit.Hide();
+        // A new banner starts hidden and becomes visible only through Show, unless it replaces a
+        // shown one: then it is shown again once it has loaded.
+        if (!isBannerShown)
+            adUnit.Hide();
         adUnit.LoadAd(CreateAdRequest());
         if (!eventsRegistered)
             RegisterEvents();

@@ -55,7 +55,7 @@ public class PaisaPlugin : MonoBehaviour
 	}
 	public bool IsInterstitialLoaded()
 	{
-		return true;
+		return interstitial.IsLoad();
 	}
 
 	public bool IsBannerShown()
@@ -94,7 +94,7 @@ public class PaisaPlugin : MonoBehaviour
 
 	public bool IsRewardedVideoLoaded()
 	{
-		return true;
+		return rewardBasedVideo.IsLoad();
 	}
 
 

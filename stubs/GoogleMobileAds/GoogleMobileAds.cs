@@ -84,6 +84,7 @@ namespace GoogleMobileAds.Api
         {
             int number = ++loadNumber;
             loaded = false;
+            Debug.Log("Ads: " + format + " loading " + adUnitId);
             bool fail = AdsStandIn.LoadsFail;
             AdsStandIn.Later(() =>
             {

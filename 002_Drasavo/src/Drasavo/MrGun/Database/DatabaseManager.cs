@@ -116,8 +116,9 @@ namespace Drasavo.MrGun.Database
         public static string GetString(string key, string defaultValue = "")
         {
             string encKey = Encrypt(key);
-            // Unlike the others, the default is returned after passing through Encrypt, so a
-            // non-empty default comes back transformed.
+            // A key never stored gives the default as it was given; only a stored value is decoded.
+            if (!PlayerPrefs.HasKey(encKey))
+                return defaultValue;
             string encValue = PlayerPrefs.GetString(encKey, defaultValue);
             return Encrypt(encValue);
         }

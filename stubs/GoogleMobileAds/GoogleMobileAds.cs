@@ -13,30 +13,10 @@ namespace GoogleMobileAds.Api
 
         internal static bool LoadsFail { get { return FailLoads || Environment.GetEnvironmentVariable("ADS_FAIL") == "1"; } }
 
-        static AdsStandInRunner runner;
-
         // The answer to a load comes on the next frame, as the SDK's callbacks reach the main thread later.
         internal static void Later(Action action)
         {
-            if (runner == null)
-            {
-                var go = new GameObject("[AdsStandIn]");
-                UnityEngine.Object.DontDestroyOnLoad(go);
-                runner = go.AddComponent<AdsStandInRunner>();
-            }
-            runner.pending.Add(action);
-        }
-    }
-
-    public class AdsStandInRunner : MonoBehaviour
-    {
-        internal readonly List<Action> pending = new List<Action>();
-
-        void Update()
-        {
-            var now = pending.ToArray();
-            pending.Clear();
-            foreach (var a in now) a();
+            UnityStandIn.Engine.later.Add(action);
         }
     }
 

@@ -34,17 +34,11 @@ namespace PlayFab
     public static class PlayFabClientAPI
     {
         static readonly HashSet<string> usedReceipts = new HashSet<string>();
-        static PlayFabRunner runner;
 
         // The answer reaches the caller on a later frame, never inside the call that asked for it.
         static void Later(Action answer)
         {
-            if (runner == null)
-            {
-                runner = new GameObject("PlayFabRunner").AddComponent<PlayFabRunner>();
-                UnityEngine.Object.DontDestroyOnLoad(runner.gameObject);
-            }
-            runner.pending.Add(answer);
+            UnityStandIn.Engine.later.Add(answer);
         }
 
         static bool Offline(string call, Action<PlayFabError> errorCallback, object customData)
@@ -115,21 +109,6 @@ namespace PlayFab
             }
             Debug.Log("PlayFab: ValidateGooglePlayPurchase ok");
             if (resultCallback != null) Later(() => resultCallback(new ValidateGooglePlayPurchaseResult { CustomData = customData }));
-        }
-    }
-}
-
-namespace PlayFab
-{
-    public class PlayFabRunner : MonoBehaviour
-    {
-        internal readonly List<Action> pending = new List<Action>();
-
-        void Update()
-        {
-            var now = pending.ToArray();
-            pending.Clear();
-            foreach (var answer in now) answer();
         }
     }
 }

@@ -166,6 +166,8 @@ namespace UnityStandIn
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<(UnityEngine.Object o, double due)> destroys = new List<(UnityEngine.Object, double)>();
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		// The stand-in services' answers (server, ads), given on a later frame than the call that asked.
+		internal static readonly List<Action> later = new List<Action>();
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static readonly object[] none = new object[0];
 		internal static int frame, serial, prefabDepth;
@@ -176,7 +178,7 @@ namespace UnityStandIn
 		internal static void Clear()
 		{
 			objects.Clear(); behaviours.Clear(); pendingStart.Clear(); colliders.Clear(); bodies.Clear();
-			routines.Clear(); invokes.Clear(); destroys.Clear();
+			routines.Clear(); invokes.Clear(); destroys.Clear(); later.Clear();
 			frame = 0; now = 0; loading = false; pendingScene = null;
 		}
 
@@ -355,6 +357,9 @@ namespace UnityStandIn
 			StartPass();
 			Pass("FixedUpdate");
 			Physics2D.Step(Player.FrameTime);
+			var answers = later.ToArray();
+			later.Clear();
+			foreach (var a in answers) Guard(a);
 			Pass("Update");
 			var dueCalls = invokes.Where(i => now >= i.due - 1e-5).OrderBy(i => i.due).ToList();
 			invokes.RemoveAll(i => now >= i.due - 1e-5);

@@ -124,6 +124,9 @@ public class PlayTests
 		Assert.Equal(0, State.enemyKilledCount);
 		Player.Wait(2.5f);
 		Assert.Equal(Views.GameOver, GameViewController.Instance.viewController.currentView);
+		// The enemy's bullet has left the screen and is back in its pool.
+		EnemyBulletController bullets = GameViewController.Instance.enemySpawner.EnemyBulletController;
+		Assert.Equal(10, Harness.Get<System.Collections.Generic.List<GameObject>>(bullets, "bulletCache").Count);
 	}
 
 	[Fact]

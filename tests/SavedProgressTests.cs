@@ -57,6 +57,7 @@ public class SavedProgressTests
 		GameState state = GameState.SharedInstance;
 		Assert.True(state.IsUnlockedGun(0));
 		Assert.True(state.IsUnlockedHero(0));
+		Assert.True(state.IsUnlockedHero(state.HeroID));
 		state.UnlockGun(13);
 		state.UnlockHero(2);
 		state.GunID = 13;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using ConfigurationLibrary;
 using Drasavo.MrGun.DataLoader;
@@ -35,6 +36,29 @@ public class ServerDataTests
 		Assert.Equal(3f, Configs.HeadshotDamageMultiplier);
 		Assert.Equal(1.5f, Configs.HeadshotScoreMultiplier);
 		Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => Configs.HeadshotConfigs = "DamageMultiplier:4");
+	}
+
+	[Fact]
+	public void DottedDecimalsAreReadTheSameInACommaLocale()
+	{
+		CultureInfo old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Harness.Fresh();
+			Configs.HeadshotConfigs = "DamageMultiplier:3,ScoreMultiplier:1.5";
+			Assert.Equal(1.5f, Configs.HeadshotScoreMultiplier);
+
+			GameController.SharedInstance.gameMetadata = new GameMetadata();
+			Assert.True(MetaLoader.LoadData());
+			Assert.Equal(0.1f, GameController.SharedInstance.gameMetadata.GetGunData(0).FiringInterval);
+			Assert.Equal(0.6f, GameController.SharedInstance.gameMetadata.GetGunData(0).BulletSpawnPoint.x);
+			Assert.Equal(0.99f, GameController.SharedInstance.gameMetadata.GetCoinShopItemData(1).price);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = old;
+		}
 	}
 
 	static string Bundled()

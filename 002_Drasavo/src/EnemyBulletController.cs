@@ -84,12 +84,15 @@ public class EnemyBulletController : MonoBehaviour
         float rot_z = Mathf.Atan2 (diff.y, diff.x) * Mathf.Rad2Deg;
         bullet.transform.rotation = Quaternion.AngleAxis (rot_z , Vector3.forward);
 
+        // Tracking the bullet lets Update return it to the cache once it leaves the screen.
+        bulletFired.Add(bullet);
         bullet.SetActive(true);
 
         SoundController.Instance.PlayGunFire(0);
 
-        // The same force is added every time a pooled bullet is fired, on top of any velocity the
-        // Rigidbody2D still has.
+        // A pooled bullet still has its last shot's velocity, so it is cleared before the same
+        // force is added.
+        bullet.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         bullet.GetComponent<Rigidbody2D>().AddForce(direction*bulletSpeed);
 
     }

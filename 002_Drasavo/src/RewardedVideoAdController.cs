@@ -105,6 +105,7 @@ public class RewardedVideoAdController : AdUnitController
 	public override void UnregisterEvents()
 	{
 		adUnit.OnAdLoaded -= HandleOnAdLoaded;
+		adUnit.OnAdRewarded -= HandleOnAdRewarded;
 		adUnit.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
 		adUnit.OnAdOpening -= HandleOnAdOpened;
 		adUnit.OnAdClosed -= HandleOnAdClosed;

@@ -29,7 +29,7 @@ namespace Area730.Notifications
         public NotificationBuilder(int id, string title, string body) { n = new Notification { ID = id, Title = title, Body = body }; }
 
         public NotificationBuilder setTicker(string ticker) { n.Ticker = ticker; return this; }
-        public NotificationBuilder setDefaults(int defaults) { n.Defaults |= defaults; return this; }
+        public NotificationBuilder setDefaults(int defaults) { n.Defaults = defaults; return this; }
         public NotificationBuilder setAlertOnlyOnce(bool value) { n.AlertOnlyOnce = value; return this; }
         public NotificationBuilder setDelay(long delayMilliseconds) { n.Delay = delayMilliseconds; return this; }
         public NotificationBuilder setRepeating(bool value) { n.Repeating = value; return this; }

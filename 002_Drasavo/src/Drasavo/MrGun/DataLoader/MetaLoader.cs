@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 using Drasavo.MrGun.Data;
 using Drasavo.MrGun.Game;
@@ -87,6 +88,8 @@ namespace Drasavo.MrGun.DataLoader
             {
                 // A bad downloaded file is deleted so the next start falls back to the bundled
                 // copy. A bad bundled copy rethrows, because no fallback is left.
+                if (sr != null)
+                    sr.Close();
                 if (File.Exists(fileDestination))
                     File.Delete(fileDestination);
                 else
@@ -191,7 +194,7 @@ namespace Drasavo.MrGun.DataLoader
         {
             EnemyData enemy = new EnemyData();
             enemy.ID = int.Parse(elements[0]);
-            enemy.HitPoints = float.Parse(elements[1]);
+            enemy.HitPoints = float.Parse(elements[1], CultureInfo.InvariantCulture);
             enemy.FireProbability = int.Parse(elements[2]);
             enemy.Speed = int.Parse(elements[3]);
             enemy.Reward = int.Parse(elements[4]);
@@ -215,15 +218,15 @@ namespace Drasavo.MrGun.DataLoader
         {
             GunData gun = new GunData();
             gun.ID = int.Parse(elements[0]);
-            gun.Damage = float.Parse(elements[1]);
+            gun.Damage = float.Parse(elements[1], CultureInfo.InvariantCulture);
             gun.NumberOfBullets = int.Parse(elements[2]);
             gun.BulletSpeed = int.Parse(elements[3]);
             gun.Name = elements[4];
             // The spawn point cell is converted with ToVector3. The row is split on commas first,
             // so this cell itself cannot contain commas.
             gun.BulletSpawnPoint = elements[5].ToVector3();
-            gun.LaserSize = float.Parse(elements[6]);
-            gun.FiringInterval = float.Parse(elements[7]);
+            gun.LaserSize = float.Parse(elements[6], CultureInfo.InvariantCulture);
+            gun.FiringInterval = float.Parse(elements[7], CultureInfo.InvariantCulture);
             // Any nonzero value means true.
             gun.RotateWhileFiring = (int.Parse(elements[8]) == 0) ? false : true;
             gun.Description = elements[9];
@@ -253,7 +256,7 @@ namespace Drasavo.MrGun.DataLoader
             c.rewardAamount = int.Parse(elements[3]);
             // The integer is cast straight to ShopItemType with no range check.
             c.itemType = (ShopItemType)int.Parse(elements[4]);
-            c.price = float.Parse(elements[5]);
+            c.price = float.Parse(elements[5], CultureInfo.InvariantCulture);
             c.productID = elements[6];
 
             GameController.SharedInstance.gameMetadata.AddCoinShopItemData(c);

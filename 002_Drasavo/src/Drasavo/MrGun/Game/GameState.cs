@@ -207,9 +207,8 @@ namespace Drasavo.MrGun.Game {
 			}
 			
 			get {
-				// With nothing stored, the selected hero defaults to 1 while the unlocked default
-				// is hero 0.
-				heroID = DatabaseManager.GetInt("HeroId", 1);
+				// With nothing stored, the selected hero is hero 0, the one unlocked by default.
+				heroID = DatabaseManager.GetInt("HeroId", 0);
 				return heroID;
 			}
 		}

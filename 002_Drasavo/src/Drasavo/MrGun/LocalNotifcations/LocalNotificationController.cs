@@ -101,8 +101,8 @@ namespace Drasavo.MrGun.LocalNotifcations
 
             // Add all of our notification options here
             notification.setTicker(msg)
-                .setDefaults((int)(Area730.Notifications.NotificationDefault.Vibrate))
-                .setDefaults((int)(Area730.Notifications.NotificationDefault.Sound))
+                .setDefaults((int)(Area730.Notifications.NotificationDefault.Vibrate)
+                    | (int)(Area730.Notifications.NotificationDefault.Sound))
                 .setAlertOnlyOnce(true)
                 .setDelay((long)(seconds * 1000)) // delay in milliseconds after the notification request is made
                 .setRepeating(false)

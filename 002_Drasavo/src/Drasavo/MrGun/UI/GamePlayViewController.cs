@@ -47,11 +47,12 @@ namespace Drasavo.MrGun.UI
 
         /// <summary>
         /// Resets the boss UI before filling in text, so a view reopened after a boss fight starts
-        /// hidden again.
+        /// hidden again, with the level slider shown.
         /// </summary>
         void Open()
         {
             CloseUI();
+            levelSlider.gameObject.SetActive(true);
             levelSlider.maxValue = enemiesAtLevel;
             int id = GameController.SharedInstance.gameMetadata.GetEnemyIdAtLevel(GameState.SharedInstance.Level);
             bossNameText.text = GameController.SharedInstance.gameMetadata.GetEnemyData(id).Name;
@@ -71,6 +72,7 @@ namespace Drasavo.MrGun.UI
         {
             levelSlider.gameObject.SetActive(false);
             bossHealthSlider.maxValue = hitPoints;
+            sliderTempval = 0;
             bossIcon.DOFade(1, bossIconFadeIntime).OnComplete(()=> {
                 bossIcon.transform.DOLocalMoveY(400, bossIconMobveUptime).SetDelay(bossIconMobveUpDelay).OnComplete(EnableBossSlider);
             });

@@ -65,12 +65,12 @@ public class HerosStoreViewController : MonoBehaviour
 
         public void SetPlayer()
         {
-            // Only the object whose index equals HeroID is activated, with no wrapping, while the
-            // lookup below wraps the index.
+            // Only the object whose index equals HeroID, wrapped as in the lookup below, is
+            // activated.
             for (int i = 0; i < heros.Length; i++)
             {
                 GameObject h = heros[i].gameObject;
-                h.SetActive(i == GameState.SharedInstance.HeroID);
+                h.SetActive(i == GameState.SharedInstance.HeroID % heros.Length);
             }
 
             PlayerAnimationController player = heros[GameState.SharedInstance.HeroID % heros.Length];

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Drasavo.MrGun.Database;
 using UnityEngine;
 
@@ -83,10 +84,9 @@ namespace Drasavo.MrGun.Utils
                     return;
                 }
 				Dictionary<string, string> configs = Utility.CustomStringtoDictionary (value);
-				// float.Parse uses the current culture, so a comma decimal locale may read "1.5"
-				// differently or fail.
-				HeadshotDamageMultiplier = float.Parse (configs ["DamageMultiplier"]);
-				HeadshotScoreMultiplier = float.Parse (configs ["ScoreMultiplier"]);
+				// The server sends dotted decimals, so they are read the same in every locale.
+				HeadshotDamageMultiplier = float.Parse (configs ["DamageMultiplier"], CultureInfo.InvariantCulture);
+				HeadshotScoreMultiplier = float.Parse (configs ["ScoreMultiplier"], CultureInfo.InvariantCulture);
 			}
 		}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Area730.Notifications
 {
-    public enum NotificationDefault { All = -1, Sound = 1, Vibrate = 2, Lights = 4 }
+    public enum NotificationDefault { Sound = 1, Vibrate = 2 }
 
     public class Notification
     {

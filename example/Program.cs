@@ -12,34 +12,34 @@ static class Program
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
-			string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (a.Length == 0) continue;
-			Console.WriteLine("> " + string.Join(" ", a));
-			if (a[0] == "quit") break;
-			Run(a);
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0) continue;
+			Console.WriteLine("> " + string.Join(" ", words));
+			if (words[0] == "quit") break;
+			Run(words);
 		}
 	}
 
-	static void Run(string[] a)
+	static void Run(string[] words)
 	{
-		string name = a.Length > 1 ? a[1] : "";
-		switch (a[0])
+		string name = words.Length > 1 ? words[1] : "";
+		switch (words[0])
 		{
-			case "wait": Player.Wait(Number(a, 1, 1)); break;
+			case "wait": Player.Wait(Number(words, 1, 1)); break;
 			case "tap": Player.Tap(); break;
-			case "press": if (!Player.Press(name, (int)Number(a, 2, 0))) Console.WriteLine("no active button named " + name); break;
-			case "drag": if (!Player.Drag(name, Number(a, 2, 0))) Console.WriteLine("no active object named " + name); break;
+			case "press": if (!Player.Press(name, (int)Number(words, 2, 0))) Console.WriteLine("no active button named " + name); break;
+			case "drag": if (!Player.Drag(name, Number(words, 2, 0))) Console.WriteLine("no active object named " + name); break;
 			case "send":
-				if (a.Length < 3) Console.WriteLine("send needs OBJECT METHOD [ARG]");
-				else if (!Player.Send(name, a[2], a.Length > 3 ? string.Join(" ", a, 3, a.Length - 3) : null)) Console.WriteLine("no active object named " + name);
+				if (words.Length < 3) Console.WriteLine("send needs OBJECT METHOD [ARG]");
+				else if (!Player.Send(name, words[2], words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null)) Console.WriteLine("no active object named " + name);
 				break;
 			case "pause": Player.Pause(true); break;
 			case "resume": Player.Pause(false); break;
 			case "screen": foreach (string l in Player.ScreenLines()) Console.WriteLine(l); break;
-			default: Console.WriteLine("unknown command: " + a[0]); break;
+			default: Console.WriteLine("unknown command: " + words[0]); break;
 		}
 	}
 
-	static float Number(string[] a, int i, float fallback) =>
-		a.Length > i && float.TryParse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : fallback;
+	static float Number(string[] words, int i, float fallback) =>
+		words.Length > i && float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : fallback;
 }

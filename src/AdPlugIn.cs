@@ -59,14 +59,14 @@ class Module {
     }
 	public static void isAdShowFailed() {
 		Debug.Log("qq  isAdShowFailed");
-		AndroidJavaObject activity1 = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
-		activity1.CallStatic("showFailed");
+		AndroidJavaObject sdkAssist = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
+		sdkAssist.CallStatic("showFailed");
 	}
     public static void isAdShowWin()
     {
         Debug.Log("xxz, kyxShowWin");
-        AndroidJavaObject activity1 = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
-        activity1.CallStatic("showWin");
+        AndroidJavaObject sdkAssist = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
+        sdkAssist.CallStatic("showWin");
     }
     /// <summary>
     /// Indexes 0 to 5 give display labels, e.g. 2 gives "40000Coins" with no space; any other index
@@ -150,7 +150,7 @@ class Module {
 	}
 	public static void isRemoveAds() {
 		Debug.Log("xxz, RemoveAds");
-		AndroidJavaObject activity1 = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
-		activity1.CallStatic("onNoAd");
+		AndroidJavaObject sdkAssist = new AndroidJavaObject("com.studio.shell.assist.SDKAssist");
+		sdkAssist.CallStatic("onNoAd");
 	}
 }

@@ -99,8 +99,8 @@ public class GameViewController : MonoBehaviour
         int count = DatabaseManager.GetInt("AppRatingLaterCount",1);
         // The rating prompt appears when Level equals 5 times the "later" count, e.g. level 5 on
         // first run and level 10 after one "later" press.
-        int kills = count*5;
-        if (!reviewIsDone && GameState.SharedInstance.Level == kills)
+        int ratingLevel = count*5;
+        if (!reviewIsDone && GameState.SharedInstance.Level == ratingLevel)
         {
             viewController.OpenView(Views.AppRating);
         }

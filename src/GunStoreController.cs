@@ -63,13 +63,13 @@ public class GunStoreController {
         int end = 8;
         int unlockPrice = Drasavo.MrGun.Utils.Configs.GunsPage1Price;
 
-        if (gunStoreViewController.scrollRectSnapController.minButtonsNum == 1)
+        if (gunStoreViewController.scrollRectSnapController.currentPage == 1)
         {
             start = 9;
             end = 17;
             unlockPrice = Drasavo.MrGun.Utils.Configs.GunsPage2Price;
         }
-        else if(gunStoreViewController.scrollRectSnapController.minButtonsNum == 2)
+        else if(gunStoreViewController.scrollRectSnapController.currentPage == 2)
         {
             start = 18;
             end = 26;
@@ -80,26 +80,26 @@ public class GunStoreController {
         // costs nothing.
         if (GameState.SharedInstance.Coins >= unlockPrice)
         {
-            List<int> temp = new List<int>();
+            List<int> lockedGuns = new List<int>();
             //Get random gun that we didnt get yet
             for (int i = start; i <= end; i++)
             {
                 if (!GameState.SharedInstance.IsUnlockedGun(i))
                 {
-                    temp.Add(i);
+                    lockedGuns.Add(i);
                 }
             }
-            if (temp.Count == 0)
+            if (lockedGuns.Count == 0)
             {
                 GameViewController.Instance.viewController.infoDialogController.Show("All Guns here are UNLOCKED. Please move to next page!");
             }
             else
             {
                 // Get Random Index
-                int rand = UnityEngine.Random.Range(0, temp.Count);
+                int rand = UnityEngine.Random.Range(0, lockedGuns.Count);
 
                 // Retrive random weapon from the list
-                int id = temp[rand];
+                int id = lockedGuns[rand];
 
                 // Deduct Fee
                 GameState.SharedInstance.Coins -= unlockPrice; ;

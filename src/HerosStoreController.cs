@@ -68,26 +68,26 @@ public class HerosStoreController {
             int start = 0;
             int end = 2;
 
-            List<int> temp = new List<int>();
+            List<int> lockedHeros = new List<int>();
             //Get random hero that we didnt get yet
             for (int i = start; i <= end; i++)
             {
                 if (!Drasavo.MrGun.Game.GameState.SharedInstance.IsUnlockedHero(i))
                 {
-                    temp.Add(i);
+                    lockedHeros.Add(i);
                 }
             }
-            if (temp.Count == 0)
+            if (lockedHeros.Count == 0)
             {
                 GameViewController.Instance.viewController.infoDialogController.Show("Congratulations! \nAll Heros are UNLOCKED!");
             }
             else
             {
                 // Get Random Index
-                int rand = UnityEngine.Random.Range(0, temp.Count);
+                int rand = UnityEngine.Random.Range(0, lockedHeros.Count);
 
                 // Retrive random hero from the list
-                int id = temp[rand];
+                int id = lockedHeros[rand];
 
                 // Deduct Fee
                 Drasavo.MrGun.Game.GameState.SharedInstance.Coins -= Configs.CharacterUnlockPrice; ;

@@ -55,16 +55,16 @@ public class LevelGenerator : MonoBehaviour
 
     private void CreatePlatform(int platformIndex)
     {
-        GameObject step = Instantiate(baseStepPrefab, transform);
+        GameObject baseStep = Instantiate(baseStepPrefab, transform);
         // Lowers Y by half the sprite height to place the base, then restores it, so the base sits
         // centered half a height below the running Y.
-        platformPositionY -= step.GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2;
-        step.transform.localPosition = new Vector3(0, platformPositionY, platformPositionZ);
-        step.transform.SetParent(transform, true);
-        platformPositionY += step.GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2;
+        platformPositionY -= baseStep.GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2;
+        baseStep.transform.localPosition = new Vector3(0, platformPositionY, platformPositionZ);
+        baseStep.transform.SetParent(transform, true);
+        platformPositionY += baseStep.GetComponent<SpriteRenderer>().sprite.bounds.size.y / 2;
 
         // set the base platform properties
-        BaseStepView baseStepView = step.GetComponent<BaseStepView>();
+        BaseStepView baseStepView = baseStep.GetComponent<BaseStepView>();
         // Only the first base collider starts enabled. The others are switched through
         // EnableBasePlatform.
         baseStepView.EnablePlatformCollider(platformIndex == 0);
@@ -75,7 +75,7 @@ public class LevelGenerator : MonoBehaviour
         // Each sprite in a platform gets Z 0.01 higher than the one before. Z resets to 0 when the
         // platform is finished.
         platformPositionZ += 0.01f;
-        SetPlatformColor(step);
+        SetPlatformColor(baseStep);
 
         // set the steps properties
         // also determine the position of the step, will be random
@@ -85,14 +85,14 @@ public class LevelGenerator : MonoBehaviour
         for (int stepCount = 0; stepCount < noOfSteps; stepCount++)
         {
             // find the platform height at each step
-            GameObject step1 = Instantiate(stepPrefab, transform);
-            float stepWidth = step1.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
-            float stepHeight = step1.GetComponent<SpriteRenderer>().sprite.bounds.size.y;
+            GameObject step = Instantiate(stepPrefab, transform);
+            float stepWidth = step.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
+            float stepHeight = step.GetComponent<SpriteRenderer>().sprite.bounds.size.y;
             // Each step overlaps the previous one by 0.1 units, so Y climbs by the step height
             // minus 0.1 per step.
             platformPositionY += stepHeight / 2 - 0.1f;
             // Multiplying by direction mirrors X, so consecutive platforms go to opposite sides.
-            step1.transform.localPosition = new Vector3((stepWidth / 2 + stepPositionX) * direction, platformPositionY, platformPositionZ);
+            step.transform.localPosition = new Vector3((stepWidth / 2 + stepPositionX) * direction, platformPositionY, platformPositionZ);
 
             platformPositionY += stepHeight / 2;
 
@@ -101,11 +101,11 @@ public class LevelGenerator : MonoBehaviour
             platformPositionZ += 0.01f;
             platformStoppingPosition = stepPositionX;
 
-            StepView stepView = step1.GetComponent<StepView>();
+            StepView stepView = step.GetComponent<StepView>();
             stepView.EnablePlatformCollider(false);
             stepView.platformIndex = platformIndex;
             stepView.Initialize();
-            SetPlatformColor(step1);
+            SetPlatformColor(step);
         }
         // The stop lies 0.2 beyond the last step offset on this platform's side. An offset of 0.5
         // with 3 steps gives 0.5 + 0.675 + 0.2 = 1.375, which becomes -1.375 on mirrored

@@ -13,13 +13,12 @@ public class ScrollRectSnapController : MonoBehaviour, IEndDragHandler
 	public RectTransform content;
 	public int pagesCount = 3;
 	public float pageWidth = 1080f;
-	// The current page, from 0.
-	public int minButtonsNum;
+	public int currentPage;
 
 	public void OnEndDrag(PointerEventData eventData)
 	{
 		float swipe = eventData.position.x - eventData.pressPosition.x;
-		int page = minButtonsNum;
+		int page = currentPage;
 		if (swipe < -pageWidth / 10)
 			page++;
 		else if (swipe > pageWidth / 10)
@@ -27,9 +26,9 @@ public class ScrollRectSnapController : MonoBehaviour, IEndDragHandler
 		page = Mathf.Clamp(page, 0, pagesCount - 1);
 
 		content.localPosition = new Vector3(-page * pageWidth, content.localPosition.y, content.localPosition.z);
-		if (page != minButtonsNum)
+		if (page != currentPage)
 		{
-			minButtonsNum = page;
+			currentPage = page;
 			if (pageChanged != null)
 				pageChanged(page);
 		}

@@ -55,7 +55,7 @@ public class StoreTests
 
 		GunStoreViewController store = Views().gunStoreViewController;
 		Player.Drag("GunPages", -500);
-		Assert.Equal(1, store.scrollRectSnapController.minButtonsNum);
+		Assert.Equal(1, store.scrollRectSnapController.currentPage);
 		Assert.Equal("500", Harness.Text("UnlockPrice"));
 		Assert.Same(store.selectedBullet, store.scrollBullets[1].sprite);
 		Assert.Same(store.nonSelectedBullet, store.scrollBullets[0].sprite);

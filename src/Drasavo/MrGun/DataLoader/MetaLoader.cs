@@ -150,8 +150,8 @@ namespace Drasavo.MrGun.DataLoader
                 // and ignored.
                 while ((line = stringReader.ReadLine()) != null)
                 {
-                    string[] elementss = line.Split(',');
-                    if (elementss[0] == "[END]")
+                    string[] columnElements = line.Split(',');
+                    if (columnElements[0] == "[END]")
                         break;
 
                     if (!isFirstRow)
@@ -173,7 +173,7 @@ namespace Drasavo.MrGun.DataLoader
                             count++;
                         }
 
-                        AllMetaTables[key].Invoke(elementss);
+                        AllMetaTables[key].Invoke(columnElements);
                     }
                 }
             }
@@ -236,30 +236,30 @@ namespace Drasavo.MrGun.DataLoader
 
         public static void LoadHeros(string[] elements)
         {
-            HeroData gun = new HeroData();
-            gun.ID = int.Parse(elements[0]);
-            gun.HitPoints = int.Parse(elements[1]);
-            gun.Speed = int.Parse(elements[2]);
-            gun.Name = elements[3];
-            gun.Description = elements[4];
-            gun.goldPrice = int.Parse(elements[5]);
+            HeroData hero = new HeroData();
+            hero.ID = int.Parse(elements[0]);
+            hero.HitPoints = int.Parse(elements[1]);
+            hero.Speed = int.Parse(elements[2]);
+            hero.Name = elements[3];
+            hero.Description = elements[4];
+            hero.goldPrice = int.Parse(elements[5]);
 
-            GameController.SharedInstance.gameMetadata.AddHeroData(gun);
+            GameController.SharedInstance.gameMetadata.AddHeroData(hero);
         }
 
         public static void LoadCoinShop(string[] elements)
         {
-            var c = new CoinShopItemData();
-            c.ID = int.Parse(elements[0]);
-            c.name = elements[1];
-            c.desc = elements[2];
-            c.rewardAamount = int.Parse(elements[3]);
+            var item = new CoinShopItemData();
+            item.ID = int.Parse(elements[0]);
+            item.name = elements[1];
+            item.desc = elements[2];
+            item.rewardAamount = int.Parse(elements[3]);
             // The integer is cast straight to ShopItemType with no range check.
-            c.itemType = (ShopItemType)int.Parse(elements[4]);
-            c.price = float.Parse(elements[5], CultureInfo.InvariantCulture);
-            c.productID = elements[6];
+            item.itemType = (ShopItemType)int.Parse(elements[4]);
+            item.price = float.Parse(elements[5], CultureInfo.InvariantCulture);
+            item.productID = elements[6];
 
-            GameController.SharedInstance.gameMetadata.AddCoinShopItemData(c);
+            GameController.SharedInstance.gameMetadata.AddCoinShopItemData(item);
         }
         #endregion
     }

@@ -72,7 +72,7 @@ namespace Drasavo.MrGun.UI
         {
             levelSlider.gameObject.SetActive(false);
             bossHealthSlider.maxValue = hitPoints;
-            sliderTempval = 0;
+            sliderFillValue = 0;
             bossIcon.DOFade(1, bossIconFadeIntime).OnComplete(()=> {
                 bossIcon.transform.DOLocalMoveY(400, bossIconMobveUptime).SetDelay(bossIconMobveUpDelay).OnComplete(EnableBossSlider);
             });
@@ -107,22 +107,22 @@ namespace Drasavo.MrGun.UI
             });
         }
 
-        float sliderTempval;
+        float sliderFillValue;
 
         /// <summary>
-        /// Fills the boss bar from sliderTempval at 40 units per second up to maxValue; with 200
+        /// Fills the boss bar from sliderFillValue at 40 units per second up to maxValue; with 200
         /// hit points the fill takes about 5 seconds.
         /// </summary>
         void Update()
         {
             if (UpdateSlider)
             {
-                sliderTempval += (Time.deltaTime * sliderRefillSpeed);
-                if (sliderTempval >= bossHealthSlider.maxValue)
+                sliderFillValue += (Time.deltaTime * sliderRefillSpeed);
+                if (sliderFillValue >= bossHealthSlider.maxValue)
                 {
                     UpdateSlider = false;
                 }
-                bossHealthSlider.value = sliderTempval;
+                bossHealthSlider.value = sliderFillValue;
             }
         }
 

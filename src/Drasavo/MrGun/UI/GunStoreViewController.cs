@@ -49,7 +49,7 @@ namespace Drasavo.MrGun.UI
             ScrollRectSnapController.pageChanged += PageChanged;
             // The price is the current page's, which the snap controller keeps between openings and
             // UnlockRandomGun charges.
-            UpdateUnlockPrices(scrollRectSnapController.minButtonsNum);
+            UpdateUnlockPrices(scrollRectSnapController.currentPage);
             videoRewardCoinText.text = "+" + Drasavo.MrGun.Utils.Configs.VideoAdsReward.ToString();
             guns = GameViewController.Instance.viewController.iconsRef.guns;
             SetPlayer();

@@ -59,10 +59,10 @@ public class PlayerController:PhysicsObject {
 
 	public void UpdateGun() {
 
-        int gunId = (int)GameState.SharedInstance.GunID % GameViewController.Instance.viewController.iconsRef.guns.Length;
-        Sprite guns = GameViewController.Instance.viewController.iconsRef.guns[gunId];
+        int gunId = GameState.SharedInstance.GunID % GameViewController.Instance.viewController.iconsRef.guns.Length;
+        Sprite gunSprite = GameViewController.Instance.viewController.iconsRef.guns[gunId];
         SpriteAttacher attacher = gameObject.GetComponent<SpriteAttacher>();
-        attacher.sprite = guns;
+        attacher.sprite = gunSprite;
         attacher.Attach();
         attacher.Initialize(true);
         aimController.laser.gameObject.transform.localPosition = GameController.SharedInstance.gameMetadata.GetGunData(gunId).BulletSpawnPoint;

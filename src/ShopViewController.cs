@@ -47,30 +47,30 @@ public class ShopViewController : MonoBehaviour
 		// their icon unused and the others keep the icon at their own position.
 		for (int i = 0; i < shopItemslist.Count; i++) {
 
-			Drasavo.MrGun.Data.CoinShopItemData shog = shopItemslist [i];
-            if(shog.itemType == ShopItemType.RemoveAds && GameState.SharedInstance.RemoveAd)
+			Drasavo.MrGun.Data.CoinShopItemData shopItem = shopItemslist [i];
+            if(shopItem.itemType == ShopItemType.RemoveAds && GameState.SharedInstance.RemoveAd)
             {
                 continue;
             }
-			GameObject go = Instantiate (cellRef, itemsContainer) as GameObject;
+			GameObject go = Instantiate (cellRef, itemsContainer);
 
 			CoinShopCellViewController cell = go.GetComponent<CoinShopCellViewController> ();
 
 			//item name
-			cell.nameText.text = shog.name;
+			cell.nameText.text = shopItem.name;
 
 			//item description
-			cell.Description.text = shog.desc;
+			cell.Description.text = shopItem.desc;
 
 			//item cost
-            string localisedPrice = GameController.SharedInstance.iapController.GetLocalisedPriceString(shog.productID);
+            string localisedPrice = GameController.SharedInstance.iapController.GetLocalisedPriceString(shopItem.productID);
 
 			// Falls back to the price from game metadata when the store gives no localised price,
 			// such as before products are loaded.
-			cell.cost.text = localisedPrice == string.Empty ? shog.price.ToString () : localisedPrice;
+			cell.cost.text = localisedPrice == string.Empty ? shopItem.price.ToString () : localisedPrice;
 
 			//sending product Id to buy in case of purchasable coins
-			cell.productId = shog.productID;
+			cell.productId = shopItem.productID;
 
 			//item image
 			cell.itemImage.sprite = GameViewController.Instance.viewController.iconsRef.ShopItemsImage [i];

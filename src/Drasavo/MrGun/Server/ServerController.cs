@@ -244,7 +244,6 @@ namespace Drasavo.MrGun.Server {
             yield return null;
 
             bool isMetaFile = DataLoader.MetaLoader.GetPathForDownloadMeta().Equals(savePath);
-            var filePath = savePath;
             {
                 WWW unpackerWWW = new WWW(link);
                 while (!unpackerWWW.isDone) {
@@ -260,15 +259,13 @@ namespace Drasavo.MrGun.Server {
                 byte[] encryptedBytes = unpackerWWW.bytes;
                 if (isMetaFile)
                 {
-                    string ss = Encoding.ASCII.GetString(unpackerWWW.bytes);
-                    ss = ConfigurationLibrary.CryptoString.Encrypt(ss);
-                    encryptedBytes = Encoding.ASCII.GetBytes(ss);
+                    string contents = Encoding.ASCII.GetString(unpackerWWW.bytes);
+                    contents = ConfigurationLibrary.CryptoString.Encrypt(contents);
+                    encryptedBytes = Encoding.ASCII.GetBytes(contents);
                 }
-                File.WriteAllBytes(filePath, encryptedBytes);
+                File.WriteAllBytes(savePath, encryptedBytes);
 
-                bool saveKey = true;
-
-                if (!string.IsNullOrEmpty(metaFilePath) && saveKey)
+                if (!string.IsNullOrEmpty(metaFilePath))
                 {
                     DatabaseManager.SetString("MetaDataFilePath", metaFilePath);
                 }

@@ -37,8 +37,7 @@ namespace Drasavo.MrGun.Utils
 		public static string ServerConfigs {
 
 			get {
-				string configs = DatabaseManager.GetString("ServerConfigs", string.Empty);
-				return configs;
+				return DatabaseManager.GetString("ServerConfigs", string.Empty);
 			} set {
 				DatabaseManager.SetString("ServerConfigs", value);
 			}
@@ -50,8 +49,7 @@ namespace Drasavo.MrGun.Utils
 			get {
 				// Empty or null values are ignored in the setter, so a stored URL is never wiped
 				// out.
-				string url = DatabaseManager.GetString ("AppRatingURLAndroid", kAppRatingURL);
-				return url;
+				return DatabaseManager.GetString ("AppRatingURLAndroid", kAppRatingURL);
 			} set {
 				if (!string.IsNullOrEmpty (value)) {
 					// The static default is updated as well, though getters read storage first and
@@ -64,8 +62,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static string MetadataFilePath {
 			get {
-				string string_ = DatabaseManager.GetString ("MetaDataFilePath", kMetadataFilePath);
-				return string_;
+				return DatabaseManager.GetString ("MetaDataFilePath", kMetadataFilePath);
 			} set {
 				if (!string.IsNullOrEmpty (value)) {
 					kMetadataFilePath = value;
@@ -92,8 +89,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static float HeadshotDamageMultiplier {
 			get {
-				float headshotDamageMultiplier = DatabaseManager.GetFloat ("DamageMultiplier", kHeadshotDamageMultiplier);
-				return headshotDamageMultiplier;
+				return DatabaseManager.GetFloat ("DamageMultiplier", kHeadshotDamageMultiplier);
 			} private set {
 				kHeadshotDamageMultiplier = value;
 				DatabaseManager.SetFloat ("DamageMultiplier", value);
@@ -102,8 +98,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static float HeadshotScoreMultiplier {
 			get {
-				float headshotScoreMultiplier = DatabaseManager.GetFloat ("ScoreMultiplier", kHeadshotScoreMultiplier);
-				return headshotScoreMultiplier;
+				return DatabaseManager.GetFloat ("ScoreMultiplier", kHeadshotScoreMultiplier);
 			} private set {
 				kHeadshotScoreMultiplier = value;
 				DatabaseManager.SetFloat ("ScoreMultiplier", value);
@@ -153,8 +148,7 @@ namespace Drasavo.MrGun.Utils
 
         public static string AdmobBannerID{
             get{
-                string id = DatabaseManager.GetString("AdmobBannerID", kAdmobBannerID);
-                return id;
+                return DatabaseManager.GetString("AdmobBannerID", kAdmobBannerID);
             }
             private set{
                 kAdmobBannerID = value;
@@ -164,8 +158,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static string AdmobRewardedVideoID {
 			get {
-				string id = DatabaseManager.GetString ("AdmobRewardedVideoID", kAdmobRewardedVideoID);
-				return id;
+				return DatabaseManager.GetString ("AdmobRewardedVideoID", kAdmobRewardedVideoID);
 			}
 			private set {
 				kAdmobRewardedVideoID = value;
@@ -175,8 +168,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static string AdmobNonRewardedVideoID {
 			get {
-				string id = DatabaseManager.GetString ("AdmobNonRewardedVideoID", kAdmobNonRewardedVideoID);
-				return id;
+				return DatabaseManager.GetString ("AdmobNonRewardedVideoID", kAdmobNonRewardedVideoID);
 			}
 			private set {
 				kAdmobNonRewardedVideoID = value;
@@ -186,8 +178,7 @@ namespace Drasavo.MrGun.Utils
 
         public static int VideoAdsReward{
             get{
-                int vAdsReward = DatabaseManager.GetInt("VideoAdsReward",kVideoAdsReward);
-                return vAdsReward;
+                return DatabaseManager.GetInt("VideoAdsReward",kVideoAdsReward);
             }
             private set{
                 kVideoAdsReward = value;
@@ -197,8 +188,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static int ForceAdsDeathCount {
 			get {
-				int num = DatabaseManager.GetInt ("ForceAdsDeathCount", kForceAdsDeathCount);
-				return num;
+				return DatabaseManager.GetInt ("ForceAdsDeathCount", kForceAdsDeathCount);
 			}
 			private set {
 				kForceAdsDeathCount = value;
@@ -208,8 +198,7 @@ namespace Drasavo.MrGun.Utils
 
         public static int KillsToShowRevive {
             get {
-				int val = DatabaseManager.GetInt ("KillsToShowRevive", kKillsToShowRevive);
-				return val;
+				return DatabaseManager.GetInt ("KillsToShowRevive", kKillsToShowRevive);
 			}
 			private set {
 				kKillsToShowRevive = value;
@@ -219,8 +208,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static bool ShowBanner {
 			get {
-				bool showBanner = DatabaseManager.GetBool ("ShowBanner", kShowBanner);
-				return showBanner;
+				return DatabaseManager.GetBool ("ShowBanner", kShowBanner);
 			}
 			private set {
 				kShowBanner = value;
@@ -230,8 +218,7 @@ namespace Drasavo.MrGun.Utils
 
         public static string AppLovinKey {
             get {
-				string num = DatabaseManager.GetString ("AppLovinKey", kAppLovinKey);
-				return num;
+				return DatabaseManager.GetString ("AppLovinKey", kAppLovinKey);
 			}
 			private set {
 				kAppLovinKey = value;
@@ -263,8 +250,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static int GunsPage1Price {
 			get {
-				int num = DatabaseManager.GetInt ("GunsPage1Price", kGunsPage1Price);
-				return num;
+				return DatabaseManager.GetInt ("GunsPage1Price", kGunsPage1Price);
 			}
             private set {
 				kGunsPage1Price = value;
@@ -274,8 +260,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static int GunsPage2Price {
 			get {
-				int num = DatabaseManager.GetInt ("GunsPage2Price", kGunsPage2Price);
-				return num;
+				return DatabaseManager.GetInt ("GunsPage2Price", kGunsPage2Price);
 			}
 			private set {
 				kGunsPage2Price = value;
@@ -285,8 +270,7 @@ namespace Drasavo.MrGun.Utils
 
 		public static int GunsPage3Price {
 			get {
-				int num = DatabaseManager.GetInt ("GunsPage3Price", kGunsPage3Price);
-				return num;
+				return DatabaseManager.GetInt ("GunsPage3Price", kGunsPage3Price);
 			}
 			private set {
 				kGunsPage3Price = value;
@@ -299,8 +283,7 @@ namespace Drasavo.MrGun.Utils
 		/// </summary>
 		public static int CharacterUnlockPrice {
 			get {
-				int num = DatabaseManager.GetInt ("CharacterUnlockPrice", kCharacterUnlockPrice);
-				return num;
+				return DatabaseManager.GetInt ("CharacterUnlockPrice", kCharacterUnlockPrice);
 			}
 			set {
 				kCharacterUnlockPrice = value;

@@ -1,7 +1,6 @@
 using Spine;
 using Spine.Unity;
 using UnityEngine;
-using HeroState = System.String;
 
 /// <summary>
 /// Drives the hero's Spine animations on track 0 and returns one-shot clips to Idle when they

@@ -7,9 +7,9 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, OutCubic, OutBounce }
+    public enum Ease { OutCubic, OutBounce }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D, Sidescroller2D }
 
     public abstract class Tween
     {

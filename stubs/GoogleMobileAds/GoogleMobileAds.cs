@@ -22,31 +22,21 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> TestDevices { get; private set; }
-
         public class Builder
         {
-            readonly List<string> devices = new List<string>();
-            public Builder AddTestDevice(string deviceId) { devices.Add(deviceId); return this; }
-            public AdRequest Build() { return new AdRequest { TestDevices = new List<string>(devices) }; }
+            public Builder AddTestDevice(string deviceId) { return this; }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
     public class AdSize
     {
-        public AdSize(int width, int height) { Width = width; Height = height; }
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-        public static readonly AdSize Banner = new AdSize(320, 50);
+        public static readonly AdSize Banner = new AdSize();
     }
 
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public abstract class AdStandIn
     {
@@ -83,7 +73,6 @@ namespace GoogleMobileAds.Api
 
         internal void RaiseOpening() { Raise(OnAdOpening, EventArgs.Empty); }
         internal void RaiseClosed() { Raise(OnAdClosed, EventArgs.Empty); }
-        internal void RaiseLeaving() { Raise(OnAdLeavingApplication, EventArgs.Empty); }
 
         // Handlers on destroyed objects (left on the shared rewarded video after a reset) are skipped.
         internal void Raise<T>(EventHandler<T> handler, T args)
@@ -150,7 +139,7 @@ namespace GoogleMobileAds.Api
             AdsStandIn.SkipNextVideo = false;
             Debug.Log("Ads: rewarded video shown" + (skip ? " (skipped)" : ""));
             RaiseOpening();
-            if (!skip) Raise(OnAdRewarded, new Reward { Type = "coins", Amount = 1 });
+            if (!skip) Raise(OnAdRewarded, new Reward());
             RaiseClosed();
         }
     }

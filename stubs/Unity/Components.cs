@@ -36,7 +36,6 @@ namespace UnityEngine
 			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
 			set { localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return m_Parent == null ? localEulerAngles : rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
 		public Vector3 TransformPoint(Vector3 p)
@@ -51,9 +50,7 @@ namespace UnityEngine
 			return new Vector3(Div(q.x, m_LocalScale.x), Div(q.y, m_LocalScale.y), Div(q.z, m_LocalScale.z));
 		}
 
-		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 		public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-		public Transform Find(string n) { foreach (var c in m_Children) if (c.name == n) return c; return null; }
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -101,10 +98,9 @@ namespace UnityEngine
 
 	public class TrailRenderer : Renderer
 	{
-		public void Clear() { }
 	}
 
-	public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+	public enum ParticleSystemStopBehavior { StopEmittingAndClear }
 
 	public class ParticleSystem : Component
 	{
@@ -148,7 +144,6 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; shotsEnd = 0; }
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip == null || !isActiveAndEnabled) return;
@@ -175,7 +170,6 @@ namespace UnityEngine
 			new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0),
 			new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
 			new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
 	}
@@ -186,7 +180,6 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { m_Text = text ?? ""; }
 		public string text => m_Text;
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(m_Text);
 		public override string ToString() => m_Text;
 	}
 

@@ -5,8 +5,7 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+	public enum RigidbodyType2D { Dynamic, Kinematic }
 
 	public class Collider2D : Behaviour
 	{
@@ -43,19 +42,17 @@ namespace UnityEngine
 		public Vector2 normal { get; set; }
 		public float distance { get; set; }
 		public float fraction { get; set; }
-		public Transform transform => collider == null ? null : collider.transform;
 		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public class Rigidbody2D : Component
 	{
 		[SerializeField] RigidbodyType2D m_BodyType;
-		[SerializeField] float m_GravityScale = 1f, m_Mass = 1f;
+		[SerializeField] float m_GravityScale = 1f;
 		[SerializeField] Vector2 m_Velocity;
 
 		public bool isKinematic { get { return m_BodyType == RigidbodyType2D.Kinematic; } set { m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
 		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
-		public float mass { get { return m_Mass; } set { m_Mass = value > 0 ? value : 0.0001f; } }
 		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
 		public Vector2 position
@@ -64,9 +61,7 @@ namespace UnityEngine
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
 
-		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-		public void AddForce(Vector2 force, ForceMode2D mode) =>
-			m_Velocity += force / m_Mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+		public void AddForce(Vector2 force) => m_Velocity += force * Time.fixedDeltaTime;
 
 		internal void Integrate(float dt)
 		{

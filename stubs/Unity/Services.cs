@@ -14,15 +14,14 @@ using UnityStandIn;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum TouchPhase { }
 
 	public static class Time
 	{
 		public static float deltaTime => Player.FrameTime;
 		public static float fixedDeltaTime => Player.FrameTime;
-		public static float time => (float)Engine.now;
 	}
 
 	public static class Screen
@@ -48,7 +47,6 @@ namespace UnityEngine
 		public static void Log(object message) => Write(message);
 		public static void LogWarning(object message) => Write(message);
 		public static void LogError(object message) => Write(message);
-		public static void LogException(Exception exception) => Engine.LogException(exception);
 	}
 
 	public static class Application
@@ -70,12 +68,12 @@ namespace UnityEngine
 	// Values live in memory and the whole file <data path>/prefs.json is written on every change.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> values;
-		static Dictionary<string, object> V { get { if (values == null) Load(); return values; } }
+		static Dictionary<string, string> values;
+		static Dictionary<string, string> V { get { if (values == null) Load(); return values; } }
 
 		internal static void Load()
 		{
-			values = new Dictionary<string, object>();
+			values = new Dictionary<string, string>();
 			string file = Path.Combine(Settings.DataPath, "prefs.json");
 			if (!File.Exists(file)) return;
 			try
@@ -84,12 +82,6 @@ namespace UnityEngine
 				foreach (var p in doc.RootElement.EnumerateObject())
 				{
 					if (p.Value.ValueKind == JsonValueKind.String) values[p.Name] = p.Value.GetString();
-					else if (p.Value.ValueKind == JsonValueKind.Number)
-					{
-						string raw = p.Value.GetRawText();
-						if (raw.IndexOfAny(new[] { '.', 'e', 'E' }) >= 0) values[p.Name] = p.Value.GetSingle();
-						else values[p.Name] = p.Value.GetInt32();
-					}
 				}
 			}
 			catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable " + file + ": " + e.Message); }
@@ -102,30 +94,14 @@ namespace UnityEngine
 			{
 				w.WriteStartObject();
 				foreach (var p in V)
-				{
-					if (p.Value is string s) w.WriteString(p.Key, s);
-					else if (p.Value is int i) w.WriteNumber(p.Key, i);
-					else
-					{
-						string f = ((float)p.Value).ToString("R", CultureInfo.InvariantCulture);
-						w.WritePropertyName(p.Key);
-						w.WriteRawValue(f.IndexOfAny(new[] { '.', 'E' }) >= 0 || f.Contains("Infinity") || f == "NaN" ? f : f + ".0");
-					}
-				}
+					w.WriteString(p.Key, p.Value);
 				w.WriteEndObject();
 			}
 			File.WriteAllBytes(Path.Combine(Settings.DataPath, "prefs.json"), ms.ToArray());
 		}
 
-		static T Get<T>(string key, T d) => V.TryGetValue(key, out var v) && v is T t ? t : d;
-		static void Set(string key, object v) { V[key] = v; Write(); }
-		public static string GetString(string key) => Get(key, "");
-		public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, value);
+		public static string GetString(string key, string defaultValue) => V.TryGetValue(key, out var v) ? v : defaultValue;
+		public static void SetString(string key, string value) { V[key] = value ?? ""; Write(); }
 		public static bool HasKey(string key) => V.ContainsKey(key);
 		public static void DeleteKey(string key) { if (V.Remove(key)) Write(); }
 		public static void Save() => Write();
@@ -172,7 +148,6 @@ namespace UnityEngine
 			IncludeFields = true,
 			TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { FieldsOnly } }
 		};
-		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
 		static void FieldsOnly(JsonTypeInfo info)
 		{
@@ -207,8 +182,6 @@ namespace UnityEngine
 			catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message); }
 		}
 
-		public static string ToJson(object obj) => ToJson(obj, false);
-		public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
 	}
 
 	// file:// is read at once; http(s) only on this machine (loopback), fetched in the background; any other host is refused.
@@ -248,14 +221,13 @@ namespace UnityEngine
 		void Sync() { if (fetch != null && fetch.IsCompleted && data == null && err == null) (data, err) = fetch.Result; }
 		public string error { get { Sync(); return err; } }
 		public byte[] bytes { get { Sync(); return data ?? new byte[0]; } }
-		public string text => Encoding.UTF8.GetString(bytes);
 		public void Dispose() { }
 	}
 }
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+	public enum AnalyticsResult { Ok }
 
 	public static class Analytics
 	{
